@@ -1,0 +1,18 @@
+using Agilent.SA.InstInterfaces;
+using Keysight.XFramework.Common;
+using Keysight.XFramework.Presentation;
+
+namespace Xsa.Presentation
+{
+    internal class ModelDialogViewModelEx : ModelDialogViewModel
+    {
+        public ModelDialogViewModelEx(IMeasurementEx meas, IViewModel parent, Locator viewLoactor, ServiceContext context)
+            : base(null, parent, viewLoactor, context)
+        {
+            Measurement = meas;
+        }
+        public IMeasurementEx Measurement { get; private set; }
+
+        public IDataDictionary Data { get { return Measurement.DataDictionary; } }
+    }
+}

@@ -1,0 +1,25 @@
+using Keysight.XFramework.Common;
+using Keysight.XFramework.Presentation;
+using Agilent.SA.InstInterfaces;
+using Xsa.Presentation;
+namespace Xsa.Presentation
+{
+    [View(typeof(BlankSettingsPanelView))]
+    class BlankSettingsPanelViewModel : SettingsPanelViewModelEx
+    {
+        #region Constructor(s)
+        public BlankSettingsPanelViewModel(IMeasurementEx meas, IViewModel parent, Locator viewLocator, ServiceContext servicecontext)
+            : base(meas, parent, viewLocator, servicecontext)
+        {
+            this.Initialize();
+        }
+        #endregion
+        /// <summary>
+        /// Use this shared method to store shared code between the constructors.
+        /// </summary>
+        protected void Initialize()
+        {
+            base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Xsa.Presentation
+{
+    public interface IMeasurementViewModel
+    {
+        void StopUpdate();
+        void StartUpdate();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Xsa.Presentation
+{
+    public interface ITraceGestureControllerHost
+    {
+        T GetService<T>() where T : class;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Xsa.Presentation
+{
+    public interface IEqualityWithHashStringComparer<T> : IEqualityComparer<T>
+    {
+        string GetHashString(T obj);
+    }
+}

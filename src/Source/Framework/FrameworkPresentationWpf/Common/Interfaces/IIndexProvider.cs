@@ -1,0 +1,7 @@
+namespace Xsa.Presentation
+{
+    public interface IIndexProvider
+    {
+        int ActiveIndex { get; set; }
+    }
+}

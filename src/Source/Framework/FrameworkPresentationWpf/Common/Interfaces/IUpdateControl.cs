@@ -1,0 +1,7 @@
+namespace Xsa.Presentation
+{
+    public interface IUpdateControl
+    {
+        bool StopUpdate { get; set; }
+    }
+}

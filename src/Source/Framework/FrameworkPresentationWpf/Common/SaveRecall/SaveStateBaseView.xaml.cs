@@ -1,0 +1,12 @@
+using Agilent.SA.InstInterfaces;
+using System.Windows.Controls;
+using Keysight.XFramework.Interaction;
+using Keysight.XFramework.Controls;
+using Keysight.XFramework.Common;
+
+namespace Xsa.Presentation.SaveRecall
+{
+	public partial class SaveStateBaseView : View
+    {
+    }
+}
