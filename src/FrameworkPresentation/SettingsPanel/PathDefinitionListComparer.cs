@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Keysight.XFramework.Presentation;
 using Xsa.Presentation;
@@ -26,10 +28,11 @@ namespace Xsa.Presentation
             {
                 return false;
             }
-            Dictionary<string, bool> itemCount = new Dictionary<string, bool>();
+            Dictionary<string, int> itemCount = new Dictionary<string, int>();
             foreach (FileBrowserShortcut pathDef in x)
             {
-                itemCount.Add(_pathDefinitionComparer.GetHashString(pathDef), false);
+                string hashString = _pathDefinitionComparer.GetHashString(pathDef);
+                itemCount[hashString] = itemCount.TryGetValue(hashString, out int count) ? count + 1 : 1;
             }
             foreach (FileBrowserShortcut pathDef in y)
             {
@@ -38,11 +41,11 @@ namespace Xsa.Presentation
                 {
                     return false;
                 }
-                if (itemCount[hashString])
+                if (itemCount[hashString] == 0)
                 {
                     return false;
                 }
-                itemCount[hashString] = true;
+                itemCount[hashString]--;
             }
             return true;
         }
@@ -64,10 +67,10 @@ namespace Xsa.Presentation
             strb.Append(obj.Count);
             strb.Append('|');
             int i = 0;
-            foreach (FileBrowserShortcut pathDef in obj)
+            foreach (string pathDefHash in obj.Select(_pathDefinitionComparer.GetHashString).OrderBy(h => h, StringComparer.Ordinal))
             {
                 strb.AppendFormat("{0}:", i);
-                strb.Append(_pathDefinitionComparer.GetHashString(pathDef));
+                strb.Append(pathDefHash);
                 strb.Append('|');
                 i++;
             }

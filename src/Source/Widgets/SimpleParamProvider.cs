@@ -7,11 +7,6 @@ using Keysight.XFramework.Common;
 
 namespace Xsa.Presentation
 {
-    public interface ISwapSimpleParam
-    {
-        void SafeSwapParam(IParameter param);
-        void SafeSwapParam<TParam>(IDataDictionary data, string key, IDictionary<string, string> map = null) where TParam : class, IParameter;
-    }
 
 
     /// <summary>

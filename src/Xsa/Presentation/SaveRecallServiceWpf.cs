@@ -19,56 +19,6 @@ using Keysight.XFramework.Presentation.Dialogs;
 
 namespace Xsa.Presentation
 {
-    public interface ISaveRecallServiceWpf
-    {
-        /// <summary>
-        /// Gets the last state save info.
-        /// </summary>
-        FileBrowserConfiguration GetLastStateInfo(FileBrowserConfiguration saveRecallInfo);
-        /// <summary>
-        /// Gets the default screen save info.
-        /// </summary>
-        /// <param name="saveRecallInfo">The save recall information.</param>
-        /// <returns></returns>
-        FileBrowserConfiguration GetLastScreenInfo(FileBrowserConfiguration saveRecallInfo);
-        /// <summary>
-        /// Gets the default screen plus state save info.
-        /// </summary>
-        /// <param name="saveRecallInfo">The save recall information.</param>
-        /// <returns></returns>
-        FileBrowserConfiguration GetLastScreenPlusStateInfo(FileBrowserConfiguration saveRecallInfo);
-        /// <summary>
-        /// Gets the default data save info.
-        /// </summary>
-        /// <param name="saveRecallInfo">The save recall information.</param>
-        /// <param name="dataType">Type of the data.</param>
-        /// <returns></returns>
-        FileBrowserConfiguration GetDataInfo(FileBrowserConfiguration saveRecallInfo, DataContainerType dataType);
-        /// <summary>
-        /// Gets the data serializer.
-        /// </summary>
-        /// <param name="dataType">Type of the data.</param>
-        /// <returns></returns>
-        IDataSerializer GetDataSerializer(DataContainerType dataType);
-        /// <summary>
-        /// Gets the default sequence save info.
-        /// </summary>
-        /// <param name="saveRecallInfo">The save recall information.</param>
-        /// <returns></returns>
-        FileBrowserConfiguration GetLastSequenceInfo(FileBrowserConfiguration saveRecallInfo);
-        bool SaveStateToFile(ref string filename, bool state);
-        bool SaveScreenImageToFile(BitmapFrame capturedImage, ref string filename, bool isScpi, out Exception exception);
-        bool SaveScreenImageToStream(BitmapFrame capturedImage, Stream strm, out Exception exception);
-        bool SaveScreenConfigToFile(ref string filename);
-        bool RecallScreenConfigFromFile(string filename);
-        bool ExportDataToFile(ref string filename, DataContainerType containerType, int index);
-        bool RecallStateFromFile(string filename, bool state);
-        bool RecallPresetMaskFile(string foldername, string filename);
-        bool RecallEVMSetupFile(string foldername, string filename);
-        bool ImportDataFromFile(string filename, DataContainerType containerType, int index);
-        bool ImportSequenceFromFile(string filename, bool hasSource, bool hasAnalyzer);
-        bool ExportSequenceToFile(string filename, bool hasSource, bool hasAnalyzer);
-    }
 
     public class SaveRecallServiceWpf : SaveRecallServiceBase, ISaveRecallServiceWpf
     {

@@ -1,0 +1,17 @@
+// Stand-in for the instrument's debug assertions: a failed assertion is logged, never thrown.
+using System.Diagnostics;
+using Agilent.SA.SystemInternal;
+
+namespace Agilent.SA.Utils
+{
+    public static class AssertUtil
+    {
+        public static void DebugAssert(string key, bool condition, string message = null, string detail = null, object context = null)
+        {
+            if (!condition)
+            {
+                MessageLogger.Instance.PublishData(key + ": " + message + " " + detail, EventLogEntryType.Warning);
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using Keysight.SA.Data;
+using Keysight.XFramework.Common;
+using Xsa.Presentation;
+using Xunit;
+
+namespace Xsa.Presentation.Tests
+{
+    public class EventHelperTests
+    {
+        private event PropertyChangedEventHandler Source;
+
+        [Fact]
+        public void RepeaterSubscribesToItsSourceOnlyWhileAHandlerIsAttached()
+        {
+            var repeater = new PropertyChangedEventRepeater(this, h => Source += h, h => Source -= h);
+            var seen = new List<object>();
+            PropertyChangedEventHandler first = (s, e) => seen.Add(s);
+            PropertyChangedEventHandler second = (s, e) => seen.Add(e.PropertyName);
+
+            Assert.Null(Source);
+            repeater.Attach(first);
+            repeater.Attach(second);
+            Assert.Single(Source.GetInvocationList());
+
+            Source(null, new PropertyChangedEventArgs("P"));
+            Assert.Equal(new object[] { this, "P" }, seen);
+
+            repeater.Detach(first);
+            Assert.NotNull(Source);
+            repeater.Detach(second);
+            Assert.Null(Source);
+        }
+
+        [Fact]
+        public void AddRangeRaisesOneEventAndEditingHoldsEvents()
+        {
+            var collection = new ObservableCollectionEx<int>();
+            var events = new List<NotifyCollectionChangedEventArgs>();
+            collection.CollectionChanged += (s, e) => events.Add(e);
+
+            collection.AddRange(new[] { 1, 2, 3 });
+            Assert.Single(events);
+            Assert.Equal(NotifyCollectionChangedAction.Add, events[0].Action);
+            Assert.Equal(3, events[0].NewItems.Count);
+
+            collection.BeginEdit();
+            collection.Add(4);
+            collection.Clear();
+            Assert.Single(events);
+            collection.EndEdit();
+            Assert.Equal(NotifyCollectionChangedAction.Reset, events[1].Action);
+            Assert.Equal(2, events.Count);
+        }
+
+        [Fact]
+        public void UnitTablesHoldEveryAntennaUnit()
+        {
+            Assert.Equal(System.Enum.GetValues(typeof(AntennaAmplitudeUnit)).Length, UnitTerminations.AntennaAmpUnitTable.Count);
+            Assert.Equal(Units.ParseWithoutSemantics(new[] { "GHz", "MHz", "kHz", "Hz" }), UnitTerminations.FrequencyUnits);
+            Assert.Equal(new[] { "dB\u00B5V", "-dB\u00B5V", "mV", "\u00B5V", "\u00B5A" }, UnitTerminations.AntennaAmpUnitTable[AntennaAmplitudeUnit.dBuV].Terminations);
+            Assert.Equal("Ω", UnitSymbols.Ohm);
+        }
+    }
+}
