@@ -85,7 +85,7 @@ namespace Xsa.Presentation
                 object value = Value;
                 if (value != null && value.GetType() != typeof (string))
                 {
-                    value = Converter != null ? Converter.ConvertToString(value, ValueConverterCulture.Current) : null;
+                    value = Converter != null ? Converter.ConvertToString(value, ValueConverterCulture.CurrentCulture) : null;
                 }
                 return value as string;
             }

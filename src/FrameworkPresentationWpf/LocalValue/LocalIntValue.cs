@@ -36,7 +36,7 @@ namespace Xsa.Presentation
 		{
 			var maxChange = Math.Abs( currentValue ) * .01;
 			maxChange = Math.Pow( 10, Math.Round( Math.Log10( maxChange ) + .5 ) );
-			var minChange = Math.Pow( 10, ( double ) ( -Range.Decimals ) );
+			var minChange = Math.Pow( 10, this.Range != null ? ( double ) ( -Range.Decimals ) : 0.0 );
 			if ( maxChange < minChange )
 				maxChange = minChange;
 			maxChange = maxChange * Math.Sign( maxChange );
@@ -123,18 +123,22 @@ namespace Xsa.Presentation
 
 		public void StepUp()
 		{
+			Step( 1 );
 		}
 
 		public void StepDown()
 		{
+			Step( -1 );
 		}
 
 		public void StepRight()
 		{
+			Step( 1 );
 		}
 
 		public void StepLeft()
 		{
+			Step( -1 );
 		}
 
 		public DoubleRange Range

@@ -9,7 +9,7 @@ namespace Xsa.Presentation
 		public EnumParamValue( IDataDictionary data, string key,
 			Dictionary<string, string> map = null
 		)
-			: base( data, key, null, map )
+			: base( data, key, (IEnumerable<object>)null, map )
 		{
 		}
 

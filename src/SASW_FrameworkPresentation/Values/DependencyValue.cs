@@ -1,11 +1,9 @@
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Model.Common;
 using Keysight.XFramework.Presentation;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Keysight.XFramework.Model;
 using Agilent.SA.InstInterfaces;
 
 namespace Xsa.Presentation

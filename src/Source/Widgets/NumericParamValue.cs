@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Serialize;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Controls.Infrastructure;
 using Keysight.XFramework.Presentation;
-using UnitTerminations = Agilent.SA.Application.UnitTerminations;
 
 namespace Xsa.Presentation
 {

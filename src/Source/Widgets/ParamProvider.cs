@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Serialize;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Controls.Infrastructure;

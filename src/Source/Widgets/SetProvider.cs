@@ -150,7 +150,8 @@ namespace Xsa.Presentation
                     _listParam.ValueChanged -= ListParamChanged;
                 _listParam = SafeGetParam<IListParameter>(_dictionary.Data, _key);
                 ListProviderUtil.SyncFromListParam(Parameter, _listParam, ActiveIndex);
-                _listParam.ValueChanged += ListParamChanged;
+                if (_listParam != null)
+                    _listParam.ValueChanged += ListParamChanged;
             }
         }
 

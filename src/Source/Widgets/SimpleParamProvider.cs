@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
-using Keysight.SA.Data.Serialize;
 using Keysight.XFramework.Common;
 
 namespace Xsa.Presentation

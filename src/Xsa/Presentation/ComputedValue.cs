@@ -8,7 +8,6 @@ namespace Xsa.Presentation
 	using Keysight.XFramework.Common;
 	using Keysight.XFramework.Controls.Infrastructure;
 	using Keysight.XFramework.Presentation;
-	using Keysight.XFramework.Presentation.ManagedWinForms;
 
 	/// <summary>
 	/// A EHS-specific computed value.

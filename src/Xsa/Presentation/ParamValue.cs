@@ -3,13 +3,11 @@ namespace Xsa.Presentation
 	using System;
 	using System.Collections.Generic;
 	using Agilent.SA.InstInterfaces;
-	using Agilent.SA.Presentation;
 	using Agilent.SA.SystemInternal;
 	using Agilent.SA.Utils;
 	using Keysight.SA.Data;
 	using Keysight.XFramework.Common;
 	using Keysight.XFramework.Presentation;
-	using Keysight.XFramework.Presentation.ManagedWinForms;
 
 	/// <summary>
 	/// A EHS-specific presentation data class built on top of IParamProvider.
@@ -639,6 +637,10 @@ namespace Xsa.Presentation
 
 		bool IParamOwner.IsReadOnly
 		{
+			get
+			{
+				return IsReadOnly;
+			}
 			set
 			{
 				IsReadOnly = value;

@@ -1,6 +1,5 @@
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Utils;
-using Agilent.SA.Utils.Logging;
 using Keysight.SA.Data;
 using System;
 using System.Collections.Generic;

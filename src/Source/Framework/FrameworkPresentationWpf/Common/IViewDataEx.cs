@@ -1,6 +1,5 @@
 using Agilent.SA.InstInterfaces;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Model.Common;
 
 
 namespace Xsa.Presentation

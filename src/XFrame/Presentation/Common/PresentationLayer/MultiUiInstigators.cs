@@ -5,6 +5,7 @@ namespace Xsa.Presentation
     using System.Linq;
     using Agilent.SA.InstInterfaces;
     using Keysight.SA.Data;
+    using Keysight.XFramework.Common;
 
     public abstract class MultiUiInstigatorsBase<TSender> : IMultiUiInstigators where TSender : class
     {

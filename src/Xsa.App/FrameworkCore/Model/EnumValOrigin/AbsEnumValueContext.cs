@@ -18,7 +18,7 @@ namespace Xsa.Presentation {
 
         public BooleanParamValue(Agilent.SA.InstInterfaces.IDataDictionary data, string key,
             BoolLabelType label)
-            : this(data, key, null, label) {
+            : this(data, key, (IDictionary<string, string>)null, label) {
         }
 
         public BooleanParamValue(Keysight.SA.Data.IParameter param, string mapKey = null, BoolLabelType label = BoolLabelType.None)
@@ -93,7 +93,7 @@ namespace Xsa.Presentation {
         }
 
         public BooleanParamValue(Agilent.SA.InstInterfaces.IUiDataProvider<Agilent.SA.InstInterfaces.IDataDictionary> data, string key, BoolLabelType label)
-            : this(data, key, null, label) {
+            : this(data, key, (IDictionary<string, string>)null, label) {
         }
 
         public BooleanParamValue(Agilent.SA.InstInterfaces.IUiDataProvider<Agilent.SA.InstInterfaces.IDataDictionary> data, string key, int index,

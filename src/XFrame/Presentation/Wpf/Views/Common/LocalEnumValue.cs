@@ -10,6 +10,14 @@ namespace Xsa.Presentation
     {
         private EnumValues _values;
 
+        public LocalEnumValueEx(string name)
+            : base(name)
+        {
+            _values = new EnumValues(OnMetadataChanged);
+            if (typeof(T).IsEnum)
+                AutoLoadValues();
+        }
+
         IEnumerable<EnumMemberInfo> IEnumViewValue.Values
         {
             get { return _values; }

@@ -1,0 +1,7 @@
+// Stand-in for the instrument's measurement.
+namespace Agilent.SA.InstInterfaces
+{
+    public interface IMeasurementEx
+    {
+    }
+}

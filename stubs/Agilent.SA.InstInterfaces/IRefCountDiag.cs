@@ -1,0 +1,8 @@
+// Stand-in for the framework's attach-count diagnostic.
+namespace Agilent.SA.InstInterfaces
+{
+    public interface IRefCountDiag
+    {
+        int RefCount { get; }
+    }
+}

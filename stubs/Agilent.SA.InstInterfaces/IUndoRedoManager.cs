@@ -1,0 +1,25 @@
+// Stand-in for the instrument's undo/redo manager: a change is run through it, recorded, and can be undone and redone.
+using System;
+using Keysight.SA.Data;
+
+namespace Agilent.SA.InstInterfaces
+{
+    public interface IUndoRedoManager
+    {
+        bool CanUndo { get; }
+        bool CanRedo { get; }
+        UndoRedoItem UndoItem { get; }
+        UndoRedoItem RedoItem { get; }
+
+        event EventHandler UndoRedoListsChanged;
+
+        /// <summary>Runs a change of a parameter; ignoreDependents records that parameter only.</summary>
+        void TransactChange(IParameter parameter, Func<string> labelFunc, Action change, bool ignoreDependents);
+
+        /// <summary>Runs a named change (an action); ignoreDependents records no parameter.</summary>
+        void TransactChange(string name, Func<string> labelFunc, Action change, bool ignoreDependents);
+
+        void Undo();
+        void Redo();
+    }
+}
