@@ -6,6 +6,8 @@ namespace Agilent.SA.Application.ResourceCatalog
         /// <summary>{0} is the value's label, {1} the value it was clipped to.</summary>
         public static string ClippedTo { get { return "{0} clipped to {1}"; } }
 
+        public static string NoData { get { return "No data"; } }
+
         public static class Methods
         {
             public static string Auto() { return "Auto"; }

@@ -3,5 +3,8 @@ namespace Agilent.SA.InstInterfaces
 {
     public interface IMeasurementEx
     {
+        IDataDictionary DataDictionary { get; }
+
+        IMeasurementInfo MeasurementInfo { get; }
     }
 }

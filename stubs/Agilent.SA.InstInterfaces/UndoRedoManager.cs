@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Keysight.SA.Data;
+using Keysight.XFramework.Model.Data;
 
 namespace Agilent.SA.InstInterfaces
 {
@@ -35,6 +36,21 @@ namespace Agilent.SA.InstInterfaces
         public void TransactChange(string name, Func<string> labelFunc, Action change, bool ignoreDependents)
         {
             Transact(name, labelFunc, change, Tracked(null, ignoreDependents));
+        }
+
+        public void TransactChange(ActionUndoRedoItem item, Action change)
+        {
+            TransactChange(item.Name, item.LabelFunc, change, false);
+        }
+
+        public object PeekUndo()
+        {
+            return UndoItem;
+        }
+
+        public object PeekRedo()
+        {
+            return RedoItem;
         }
 
         public void Undo()

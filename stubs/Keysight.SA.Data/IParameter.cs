@@ -6,7 +6,6 @@ namespace Keysight.SA.Data
     public interface IParameter : IDataObject, IScpiFactoryObject
     {
         string Key { get; set; }
-        object Value { get; set; }
         string FormattedValue { get; set; }
         bool Enabled { get; set; }
         string DisabledErrorMessage { get; }

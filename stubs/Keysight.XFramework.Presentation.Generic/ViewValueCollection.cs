@@ -1,5 +1,5 @@
 // Stand-in for the framework's view value collection: values by name, in the order they were added;
-// adding under a name that exists replaces the value.
+// adding under a name that exists replaces the value. A view data's collection detaches its values with it.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,15 @@ namespace Keysight.XFramework.Presentation.Generic
     {
         private readonly List<string> _keys = new List<string>();
         private readonly Dictionary<string, IViewValue> _values = new Dictionary<string, IViewValue>();
+
+        public ViewValueCollection()
+        {
+        }
+
+        /// <summary>The collection of a view data; its owner and service context serve the views only.</summary>
+        public ViewValueCollection(IViewData owner, ServiceContext serviceContext)
+        {
+        }
 
         public IViewValue this[string key]
         {
@@ -31,11 +40,23 @@ namespace Keysight.XFramework.Presentation.Generic
             return key != null && _values.ContainsKey(key);
         }
 
+        public void Add(IViewValue value)
+        {
+            Add(value.Name, value);
+        }
+
         public void Add(string key, IViewValue value)
         {
             if (!_values.ContainsKey(key))
                 _keys.Add(key);
             _values[key] = value;
+        }
+
+        /// <summary>Detaches every value (their parameters' events are released).</summary>
+        public void Detach()
+        {
+            foreach (var value in this.OfType<IViewValueLifecycleNotifications>())
+                value.Detach();
         }
 
         public IEnumerator<IViewValue> GetEnumerator()

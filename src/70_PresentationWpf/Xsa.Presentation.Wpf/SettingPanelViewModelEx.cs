@@ -54,7 +54,7 @@ namespace Xsa.Presentation
 
         protected void AddAutoManualValue(string key, Func<string> labelFunc = null)
         {
-            AddValue(new BooleanParamValue(Data, key)
+            AddValue(new BooleanParamValue(Data, key, null, BoolLabelType.None)
             {
                 InitLabelType = BoolLabelType.AutoMan,
                 LabelFunc=labelFunc

@@ -37,4 +37,12 @@ namespace Xsa.Presentation
 
 		#endregion Private Methods
 	}
+
+	public partial class BlankResultView : Keysight.XFramework.Controls.View
+	{
+		public BlankResultView()
+		{
+			InitializeComponent();
+		}
+	}
 }

@@ -22,4 +22,12 @@ namespace Xsa.Presentation
             base.Initialize();
         }
     }
+
+    public partial class BlankSettingsPanelView : Keysight.XFramework.Controls.View
+    {
+        public BlankSettingsPanelView()
+        {
+            InitializeComponent();
+        }
+    }
 }

@@ -1,0 +1,29 @@
+// Stand-in for the instrument's description of a view, kept in memory.
+using System.Collections.Generic;
+
+namespace Agilent.SA.InstInterfaces
+{
+    public class ViewInfo : IViewInfo
+    {
+        public ViewInfo(string name, string label)
+        {
+            Name = name;
+            Label = label;
+            Results = new List<IResultInfo>();
+        }
+
+        public string Name { get; private set; }
+        public string Label { get; private set; }
+        public List<IResultInfo> Results { get; private set; }
+
+        public void AddResult(IResultInfo result)
+        {
+            Results.Add(result);
+        }
+
+        public void RemoveResult(string name)
+        {
+            Results.RemoveAll(r => r.Name == name);
+        }
+    }
+}

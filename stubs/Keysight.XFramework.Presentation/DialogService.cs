@@ -1,0 +1,24 @@
+// Stand-in for the framework's dialog service: keeps the message boxes shown, in order, and whether
+// overlays are suppressed.
+using System.Collections.Generic;
+
+namespace Keysight.XFramework.Presentation
+{
+    public class DialogService : IDialogService
+    {
+        public List<XMessageBox> Shown { get; } = new List<XMessageBox>();
+
+        public bool OverlaysSuppressed { get; private set; }
+
+        public void Show(XMessageBox messageBox)
+        {
+            lock (Shown)
+                Shown.Add(messageBox);
+        }
+
+        public void SuppressAllOverlays(bool suppress)
+        {
+            OverlaysSuppressed = suppress;
+        }
+    }
+}
