@@ -272,7 +272,7 @@ namespace Xsa.Presentation
         #endregion
     }
 
-    public class DialogPageViewModelEx<T> : DialogPageViewModelEx where T : IViewData
+    public class DialogPageViewModelEx<T> : DialogPageViewModelEx where T : IViewDataEx
     {
         public DialogPageViewModelEx(
             T viewData,

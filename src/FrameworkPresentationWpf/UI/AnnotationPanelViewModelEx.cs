@@ -35,7 +35,7 @@ namespace Xsa.Presentation
         protected IDataDictionary Data { get; private set; }
     }
 
-    public class AnnotationPanelViewModelEx<T> : AnnotationPanelViewModelEx where T : IViewData
+    public class AnnotationPanelViewModelEx<T> : AnnotationPanelViewModelEx where T : IViewDataEx
     {
         public AnnotationPanelViewModelEx(T viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             :

@@ -110,7 +110,7 @@ namespace Xsa.Presentation
         }
     }
 
-    public class DialogViewModelEx<T> : DialogViewModelEx where T : IViewData
+    public class DialogViewModelEx<T> : DialogViewModelEx where T : IViewDataEx
     {
         public DialogViewModelEx(T viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             :

@@ -659,7 +659,7 @@ namespace Xsa.Presentation
         protected void AddImmediateActionValue(string key, Func<string> labelFunc = null, Func<string> labelNoteFunc = null, ValuesInfo valuesInfo = null)
         {
             string mapKey = key;
-            if (valuesInfo != null && ValueUtils.KeyMap(valuesInfo)[key] != null)
+            if (valuesInfo != null && ValueUtils.KeyMap(valuesInfo).ContainsKey(key) && ValueUtils.KeyMap(valuesInfo)[key] != null)
             {
                 mapKey = ValueUtils.KeyMap(valuesInfo)[key];
             }
@@ -686,7 +686,7 @@ namespace Xsa.Presentation
         protected void AddUndoRedoActionValue(string key, Func<string> labelFunc = null, Func<string> labelNoteFunc = null, ValuesInfo valuesInfo = null)
         {
             string mapKey = key;
-            if (valuesInfo != null && ValueUtils.KeyMap(valuesInfo)[key] != null)
+            if (valuesInfo != null && ValueUtils.KeyMap(valuesInfo).ContainsKey(key) && ValueUtils.KeyMap(valuesInfo)[key] != null)
             {
                 mapKey = ValueUtils.KeyMap(valuesInfo)[key];
             }
