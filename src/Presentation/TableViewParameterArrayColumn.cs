@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Agilent.SA.InstInterfaces;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Common.Extensions;
 
 namespace Xsa.Presentation
 {
@@ -85,7 +84,7 @@ namespace Xsa.Presentation
             if (func == null)
                 return null;
             func.Key = Name;
-            func.SaveRecallType = 0x08000000;
+            func.SaveRecallType = (SaveRecallType)0x08000000;
 
             return func;
         }

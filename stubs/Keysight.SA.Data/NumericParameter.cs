@@ -1,8 +1,9 @@
 // Stand-in for the instrument's numeric parameter: the value is a double held inside [MinValue, MaxValue];
 // its text form is engineering notation with the parameter's unit ("26.5 GHz"), and text is parsed back
-// with SI prefixes. Steps and the knob use the step providers.
+// with SI prefixes. Steps and the knob use the step providers. NaN (an empty value) is refused unless allowed.
 using System;
 using System.Globalization;
+using Keysight.Ccl.Api.UI;
 using Keysight.XFramework.Common;
 
 namespace Keysight.SA.Data
@@ -48,6 +49,8 @@ namespace Keysight.SA.Data
             set { _formatString = value; }
         }
 
+        public bool NanAllowed { get; set; }
+
         public IStepProvider StepProvider { get; set; }
         public IStepProvider RpgProvider { get; set; }
         public int RpgTicksPerRevolution { get; set; }
@@ -79,6 +82,8 @@ namespace Keysight.SA.Data
         protected override object Coerce(object value)
         {
             var v = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            if (double.IsNaN(v) && !NanAllowed)
+                throw new ConstraintException(string.Format("{0}: a number is required", Key));
             if (v < _min)
                 v = _min;
             if (v > _max)

@@ -72,12 +72,9 @@ namespace Xsa.Presentation
 
         public void RefreshAllContents()
         {
-            for (var i = 0; i < ShadowParamList.Count; i++)
+            foreach (var shadowParam in ShadowParamList)
             {
-                if (ShadowParamList.ContainsKey(i))
-                {
-                    ListProviderUtil.SyncFromListParam(ShadowParamList[i], _listParameter, i);
-                }
+                ListProviderUtil.SyncFromListParam(shadowParam.Value, _listParameter, shadowParam.Key);
             }
         }
     }
