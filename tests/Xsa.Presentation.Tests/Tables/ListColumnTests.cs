@@ -1,3 +1,4 @@
+using Agilent.SA.InstInterfaces;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
@@ -74,6 +75,22 @@ namespace Xsa.Presentation.Tests.Tables
             column.RefreshAllContents();
 
             Assert.Equal("z", last.Value);
+        }
+
+        [Fact]
+        public void A_list_column_over_a_data_provider_reads_the_list_the_current_data_holds()
+        {
+            var wide = new DataDictionary { { "Freqs", new ListParameter("Freqs", new ListValue(new[] { 1e6, 2e6 }), new FrequencyParameter { MaxValue = 5e6 }) } };
+            var narrow = new DataDictionary { { "Freqs", new ListParameter("Freqs", new ListValue(new[] { 7e3, 8e3 }), new FrequencyParameter { MaxValue = 9e3 }) } };
+            var data = new UiDataProvider<IDataDictionary>(wide);
+            var column = new TableListNumericParameterColumn("Freq", _inst.Data, data, "Freqs", () => new FrequencyParameter());
+
+            var before = column.CreateCell(1);
+            data.Data = narrow;
+            var after = column.CreateCell(1);
+
+            Assert.Equal((2e6, 5e6), ((double)before.Value, ShadowOf<INumericParameter>(before).MaxValue));
+            Assert.Equal((8e3, 9e3), ((double)after.Value, ShadowOf<INumericParameter>(after).MaxValue));
         }
     }
 }

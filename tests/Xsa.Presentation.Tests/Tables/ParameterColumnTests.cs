@@ -83,5 +83,19 @@ namespace Xsa.Presentation.Tests.Tables
             Assert.Equal(true, flag.Value);
             Assert.Equal("Off", flag.Converter.ConvertToString(false));
         }
+
+        [Fact]
+        public void A_key_function_picks_the_array_each_time_a_cell_is_made()
+        {
+            _inst.Add("Ref1", new ParameterArray("Ref1", new NumericParameter("R10", 1)));
+            _inst.Add("Ref2", new ParameterArray("Ref2", new NumericParameter("R20", 2)));
+            var key = "Ref1";
+            var column = new TableNumericViewParameterArrayColumn("Ref", _inst.Data) { KeynameFunction = () => key };
+
+            var first = column.CreateCell(0);
+            key = "Ref2";
+
+            Assert.Equal((1.0, 2.0), ((double)first.Value, (double)column.CreateCell(0).Value));
+        }
     }
 }
