@@ -14,6 +14,7 @@ namespace Xsa.Presentation
             var point = CoordinateConverter.GetTraceControlCoordinatePosition(position);
             _gestureStartPoint = point;
             _gestureMotionAccumulation = new TouchCoordinate(0, 0);
+            _rectangle = Rect.Empty;
         }
 
         /// <summary>
@@ -40,7 +41,7 @@ namespace Xsa.Presentation
         /// </summary>
         public override void FinishGestureHandling()
         {
-            if (Callback.ZoomingMode)
+            if (Callback.ZoomingMode && !_rectangle.IsEmpty)
             {
                 Int32Rect rect = new Int32Rect((int)_rectangle.X, (int)_rectangle.Y,
                 (int)_rectangle.Width, (int)_rectangle.Height);

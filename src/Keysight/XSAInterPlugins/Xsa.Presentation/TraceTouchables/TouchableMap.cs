@@ -1,6 +1,4 @@
-using Keysight.Ccl.Api.UI.ApanellTypes;
 using System.Windows;
-using Xsa.Presentation.Factory.Presenters;
 using Keysight.XFramework.Presentation;
 
 namespace Xsa.Presentation

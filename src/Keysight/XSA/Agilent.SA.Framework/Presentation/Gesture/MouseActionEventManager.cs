@@ -70,7 +70,10 @@ namespace Xsa.Presentation
         /// </summary>
         private void OnLostMouseCapture(object sender, MouseEventArgs e)
         {
-            OnLostInputDeviceConnection?.Invoke();
+            if (_isLeftButtonPressed)
+            {
+                OnLostInputDeviceConnection?.Invoke();
+            }
         }
 
         #endregion
@@ -107,8 +110,8 @@ namespace Xsa.Presentation
 
         private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            EventSource.ReleaseMouseCapture();
             _isLeftButtonPressed = false;
+            EventSource.ReleaseMouseCapture();
 
             if (_gestureMode == null)
             {
