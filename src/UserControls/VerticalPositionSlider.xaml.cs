@@ -133,9 +133,9 @@ namespace Xsa.Presentation
         protected static object MinimumCoerceValueCallback(DependencyObject d, object baseValue)
         {
             VerticalPositionSlider ctrl = d as VerticalPositionSlider;
-            if (ctrl.Minimum != null)
+            if (baseValue is IViewValue minimum)
             {
-                ctrl.PositionalWindowSlider.Minimum = (double)ctrl.Minimum.Value;
+                ctrl.PositionalWindowSlider.Minimum = (double)minimum.Value;
             }
            
             return baseValue;
@@ -144,9 +144,9 @@ namespace Xsa.Presentation
         protected static object MaximumCoerceValueCallback(DependencyObject d, object baseValue)
         {
             VerticalPositionSlider ctrl = d as VerticalPositionSlider;
-            if (ctrl.Maximum != null)
+            if (baseValue is IViewValue maximum)
             {
-                ctrl.PositionalWindowSlider.Maximum = (double)ctrl.Maximum.Value;
+                ctrl.PositionalWindowSlider.Maximum = (double)maximum.Value;
             }
 
             return baseValue;
