@@ -97,5 +97,20 @@ namespace Xsa.Presentation.Tests.Tables
 
             Assert.Equal((1.0, 2.0), ((double)first.Value, (double)column.CreateCell(0).Value));
         }
+
+        [Fact]
+        public void Enum_columns_given_labels_offer_only_the_labelled_members_under_those_labels()
+        {
+            _inst.Add("Detector", new EnumParameter<Detector>("Detector"));
+            _inst.Add("Det", new ParameterArray("Det", new EnumParameter<Detector>("D0")));
+            var labels = new[] { new KeyValuePair<object, LabelProvider>(Detector.Sample, new LabelProvider("Smp")) };
+
+            var single = new TableEnumViewParameterColumn("Detector", _inst.Data) { EnumLabels = labels }.CreateCell(0);
+            var element = (EnumCellViewValue)new TableEnumViewParameterArrayColumn("Det", _inst.Data) { EnumType = typeof(Detector), EnumLabels = labels }.CreateCell(0);
+
+            Assert.Equal("Smp", single.Converter.ConvertToString(Detector.Sample));
+            Assert.Equal("Smp", element.Converter.ConvertToString(Detector.Sample));
+            Assert.Equal(new object[] { Detector.Sample }, element.Values.Select(m => m.Value));
+        }
     }
 }
