@@ -126,6 +126,23 @@ namespace Xsa.Presentation.Tests.ViewModels
         }
 
         [Fact]
+        public void Detaching_a_measurements_view_data_lets_go_of_the_parameters_of_every_slot()
+        {
+            FrequencyData frequency;
+            var data = MeasurementData(out frequency);
+            var center = data["Center Freq"];
+            var probe = new ViewValueProbe(center);
+            ((IViewValueLifecycleNotifications)center).Attach();
+            var attached = probe.Changed;
+
+            _center.Value = 2e9;
+            data.Detach();
+            _center.Value = 3e9;
+
+            Assert.Equal(attached + 1, probe.Changed);
+        }
+
+        [Fact]
         public void An_action_is_added_under_its_key_whether_or_not_the_key_map_names_it()
         {
             int preset = 0, restart = 0;
