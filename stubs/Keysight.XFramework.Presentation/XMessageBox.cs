@@ -6,7 +6,6 @@ namespace Keysight.XFramework.Presentation
         public XMessageBox()
         {
             Buttons = DialogButtons.OK;
-            IsModal = true;
         }
 
         public string Message { get; set; }
@@ -14,6 +13,5 @@ namespace Keysight.XFramework.Presentation
         public Placement Placement { get; set; }
         public int SecondsUntilAutoClose { get; set; }
         public bool TakeFocus { get; set; }
-        public bool IsModal { get; set; }
     }
 }
