@@ -12,10 +12,8 @@ using Agilent.SA.SystemInternal;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Common.Extensions;
 using Keysight.XFramework.Common.Infrastructure;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Dialogs;
 
 namespace Xsa.Presentation
 {
@@ -728,10 +726,10 @@ namespace Xsa.Presentation
                 return;
             if (settingName == UserPathsSettingName)
             {
+                if (!BeginShortcutChange())
+                    return;
                 try
                 {
-                    if (!BeginShortcutChange())
-                        return;
                     var definition = _settingService.GetSetting<FileBrowserShortcutCollection>(UserPathsSettingName, null);
                     string definitionString = PathDefinitionStringSerializer.Serialize(definition);
                     if (_saveRecallShortcuts.Value != definitionString)
