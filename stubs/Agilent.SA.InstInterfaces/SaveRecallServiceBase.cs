@@ -162,13 +162,13 @@ namespace Agilent.SA.InstInterfaces
 
         protected bool DoRecallStateFromFile(string file, bool state)
         {
-            return RecallFile(StateDefaultDirectory, file, state ? ".state" : ".trace", reader => ReadState(reader, state));
+            return RecallFile(file, reader => ReadState(reader, state));
         }
 
         /// <summary>Recalls the parameter values of a state file kept by a measurement (a preset mask, an EVM setup).</summary>
         protected bool DoRecallCustomStateFile(string fullPath)
         {
-            return RecallFile(ModeDirectory, fullPath, ".state", reader => ReadState(reader, true));
+            return RecallFile(fullPath, reader => ReadState(reader, true));
         }
 
         public DateTime GetRegisterSavedDateTime(int register, string suffix)
@@ -190,7 +190,7 @@ namespace Agilent.SA.InstInterfaces
 
         public bool RecallStateFromRegister(int register, string suffix)
         {
-            return RecallFile(RegisterDirectory, RegisterFile(register, suffix), suffix, reader => ReadState(reader, suffix != ".trace"));
+            return RecallFile(Path.Combine(RegisterDirectory, RegisterFile(register, suffix)), reader => ReadState(reader, suffix != ".trace"));
         }
 
         private static string RegisterFile(int register, string suffix)
@@ -293,7 +293,7 @@ namespace Agilent.SA.InstInterfaces
 
         protected bool DoRecallScreenConfigFromFile(string file)
         {
-            return RecallFile(ScreenConfigDefaultDirectory, file, ".screen", reader => ReadSections(reader, (section, lines) =>
+            return RecallFile(file, reader => ReadSections(reader, (section, lines) =>
             {
                 var app = _iac.Catalog.Values.OfType<IApplicationInfo>().FirstOrDefault(a => "Screen " + a.ScpiName == section) as IApplication;
                 if (app != null)
@@ -318,7 +318,7 @@ namespace Agilent.SA.InstInterfaces
         {
             var source = InstrumentServiceProvider.GetService<IInternalSourceCtrl>();
             var app = CurrentApplication;
-            return RecallFile(SequenceDefaultDirectory, file, ".seq", reader => ReadSections(reader, (section, lines) =>
+            return RecallFile(file, reader => ReadSections(reader, (section, lines) =>
             {
                 if (section == "Source" && hasSource)
                     ReadParameters(lines, source.Data);
@@ -346,7 +346,7 @@ namespace Agilent.SA.InstInterfaces
             var serializer = Serializer(containerType);
             if (serializer == null)
                 return PostError(string.Format("{0} data cannot be recalled", containerType));
-            return RecallFile(serializer.AutoFileDirectory, file, ".csv", reader => serializer.Read(reader, index));
+            return RecallFile(file, reader => serializer.Read(reader, index));
         }
 
         private IDataSerializer Serializer(DataContainerType containerType)
@@ -379,11 +379,12 @@ namespace Agilent.SA.InstInterfaces
             }
         }
 
-        private bool RecallFile(string directory, string file, string defaultExtension, Action<TextReader> read)
+        /// <summary>Reads the file (a relative name lies in the current folder). A failure is posted as a mass storage error.</summary>
+        private bool RecallFile(string file, Action<TextReader> read)
         {
             try
             {
-                using (var reader = new StreamReader(ResolvePath(directory, file, defaultExtension)))
+                using (var reader = new StreamReader(file))
                     read(reader);
                 return true;
             }
