@@ -3,5 +3,25 @@ namespace Keysight.XFramework.Presentation
 {
     public enum FPKey
     {
+        Freq,
+        AmptdYScale,
+        BWVid,
+        Marker,
+        PeakSearch,
+        Trace,
+        Trigger,
+        Sweep,
+        MeasSetup,
+        InputOutput,
+        Display,
+        UserMenu,
+        Mode,
+        Meas,
+        ModePreset,
+        Save,
+        Recall,
+        SweepMeasure,
+        Cont,
+        Single
     }
 }
