@@ -12,6 +12,7 @@ namespace Agilent.SA.InstInterfaces
         string GetStateDefaultDirectory(IApplicationInfo appInfo);
         string GetScreenDefaultDirectory(IApplicationInfo appInfo);
         string GetDataDefaultDirectory(DataContainerType containerType, IApplicationInfo appInfo);
+        string GetSequenceDefaultDirectory(IApplicationInfo appInfo);
 
         /// <summary>When the register was saved, or DateTime.MinValue when it is empty.</summary>
         DateTime GetRegisterSavedDateTime(int register, string suffix);

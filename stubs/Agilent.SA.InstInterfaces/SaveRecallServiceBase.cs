@@ -70,7 +70,7 @@ namespace Agilent.SA.InstInterfaces
 
         protected string SequenceDefaultDirectory
         {
-            get { return Path.Combine(ModeDirectory, "sequence"); }
+            get { return GetSequenceDefaultDirectory(null); }
         }
 
         protected string RegisterDirectory
@@ -96,6 +96,11 @@ namespace Agilent.SA.InstInterfaces
         public string GetDataDefaultDirectory(DataContainerType containerType, IApplicationInfo appInfo)
         {
             return Path.Combine(AppDirectory(appInfo), "data", containerType.ToString());
+        }
+
+        public string GetSequenceDefaultDirectory(IApplicationInfo appInfo)
+        {
+            return Path.Combine(AppDirectory(appInfo), "sequence");
         }
 
         private string AppDirectory(IApplicationInfo appInfo)

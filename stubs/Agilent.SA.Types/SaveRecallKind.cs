@@ -15,6 +15,7 @@ namespace Agilent.SA.Types
         ScreenConfig,
         CaptureBuffer,
         CorrectionsGroup,
+        Sequence,
         ScreenImage = Screen,
         Corrections = CorrectionNoise,
         SpectrumAnalyzerMeas = Measurement,

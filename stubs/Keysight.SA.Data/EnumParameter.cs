@@ -19,7 +19,11 @@ namespace Keysight.SA.Data
                 Value = info.EnumValue;
                 break;
             }
+            DefaultValue = Value;
         }
+
+        /// <summary>The value a preset gives.</summary>
+        public object DefaultValue { get; set; }
 
         public Type EnumType { get; private set; }
 

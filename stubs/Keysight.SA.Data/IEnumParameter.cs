@@ -7,6 +7,8 @@ namespace Keysight.SA.Data
     {
         EnumMembers Members { get; }
 
+        object DefaultValue { get; set; }
+
         EnumMemberInfo GetEnumMemberInfo(Enum enumValue);
     }
 }

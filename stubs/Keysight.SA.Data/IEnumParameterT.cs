@@ -4,5 +4,6 @@ namespace Keysight.SA.Data
     public interface IEnumParameter<T> : IEnumParameter
     {
         new T Value { get; set; }
+        new T DefaultValue { get; set; }
     }
 }

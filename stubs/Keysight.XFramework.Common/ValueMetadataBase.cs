@@ -97,6 +97,11 @@ namespace Keysight.XFramework.Common
         public VisibilityType Visibility
         {
             get { return !IsVisible ? VisibilityType.Collapsed : IsReadOnly ? VisibilityType.ReadOnly : VisibilityType.Visible; }
+            set
+            {
+                IsVisible = value == VisibilityType.Visible || value == VisibilityType.ReadOnly;
+                IsReadOnly = value == VisibilityType.ReadOnly;
+            }
         }
 
         public Func<string> DisabledMessageFunc

@@ -6,6 +6,7 @@ namespace Keysight.XFramework.Common
         Visible,
         ReadOnly,
         Hidden,
-        Collapsed
+        Collapsed,
+        r = Visible
     }
 }

@@ -7,7 +7,6 @@ using Agilent.SA.Utils;
 
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Hosts;
 
 namespace Xsa.Presentation.SaveRecall
 {

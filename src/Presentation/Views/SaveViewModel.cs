@@ -6,12 +6,9 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.Types;
 using Agilent.SA.Utils;
 
-using Keysight.Ccl.Api.UI.Scpi;
 
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.GestureLibrary;
-using Keysight.XFramework.Presentation.Hosts;
 
 using Keysight.SA.Data;
 
@@ -399,10 +396,9 @@ namespace Xsa.Presentation.SaveRecall
             }
             else
             {
-                srsWpf.SaveScreenImageToFile(CapturedImage, ref fullFileName, false, out saveRecallException);
-                if (saveRecallException != null)
+                if (!srsWpf.SaveScreenImageToFile(CapturedImage, ref fullFileName, false, out saveRecallException))
                 {
-                    errMsg = saveRecallException.Message;
+                    errMsg = saveRecallException != null ? saveRecallException.Message : fullFileName + " not saved.";
                 }
             }
             if (string.IsNullOrEmpty(errMsg))

@@ -86,7 +86,7 @@ namespace Xsa.Presentation.SaveRecall
 
             this.SelectionLabelFunc = selectionLabelFunc ?? new Func<string>(SoftpanelResources.Methods.SelectLimit);
 
-            this.DataContainerType = DataContainerType.Mask;
+            this.DataContainerType = DataContainerType.LimitLines;
 
             if (this.GetType() == typeof(SaveRecallFixedCountLimitViewModel))
             {

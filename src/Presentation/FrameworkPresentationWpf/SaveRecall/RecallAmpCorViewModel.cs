@@ -7,7 +7,6 @@ using Keysight.XFramework.Presentation;
 
 using System;
 using System.Diagnostics;
-using Keysight.XFramework.Model.Common;
 
 namespace Xsa.Presentation.SaveRecall
 {

@@ -10,7 +10,6 @@ namespace Xsa.Presentation.SaveRecall
 	using System;
 	using System.Collections.Generic;
 	using Agilent.SA.Utils;
-	using Agilent.SA.Plug_In;
 	using Agilent.SA.Application.ResourceCatalog;
 
     public abstract class SaveRecallBaseDataViewModel<TEnum> : SaveRecallBaseViewModel where TEnum : struct, IConvertible, IComparable, IFormattable
@@ -63,6 +62,12 @@ namespace Xsa.Presentation.SaveRecall
 		{
 			if (FileBrowser != null && FileBrowser.Configuration != null)
 				CreateSaveRecallDefinition();
+		}
+
+		protected override void CreateSaveRecallDefinition()
+		{
+			DataContainerType = SelectedEntry.FileType;
+			base.CreateSaveRecallDefinition();
 		}
 		#endregion
 

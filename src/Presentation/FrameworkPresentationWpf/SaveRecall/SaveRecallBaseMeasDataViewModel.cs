@@ -1,6 +1,5 @@
 namespace Xsa.Presentation.SaveRecall
 {
-	using Agilent.SA.Plug_In;
 	using Agilent.SA.InstInterfaces;
 	using Agilent.SA.Serialize;
 	using Agilent.SA.SystemInternal;
@@ -15,7 +14,6 @@ namespace Xsa.Presentation.SaveRecall
 	using System.Diagnostics;
 	using System.Windows.Controls;
 	using Agilent.SA.Types;
-    using Agilent.SA.Application.CommonControl;
 
     public abstract class SaveRecallBaseMeasDataViewModel<TEnum> : SaveRecallBaseDataViewModel<TEnum> where TEnum : struct, IConvertible, IComparable, IFormattable
     {

@@ -1,13 +1,11 @@
 namespace Xsa.Presentation.SaveRecall
 {
-	using Agilent.SA.Plug_In;
 	using Keysight.XFramework.Common;
 	using Keysight.XFramework.Presentation;
 
 	using Agilent.SA.Serialize;
 	using System;
 	using System.Collections.Generic;
-	using Agilent.SA.Data.Projection;
 	using Keysight.SA.Data;
 
 	#region SaveRecallDataTypeEntries...

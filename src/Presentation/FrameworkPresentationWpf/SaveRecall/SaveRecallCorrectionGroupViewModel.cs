@@ -7,14 +7,10 @@ namespace Xsa.Presentation.SaveRecall
     using Keysight.XFramework.Common;
     using Keysight.XFramework.Presentation;
 	using Keysight.SA.Data;
-	using Agilent.SA.Serialize.Configuration;
 	using System;
-	using Keysight.XFramework.Common.Configuration;
 
-	using Agilent.SA.Serialize.Old;
 	using Agilent.SA.Application.ResourceCatalog;
 	using System.Diagnostics;
-	using Keysight.XFramework.Model.Common;
 
 	/// <summary>
 	/// View model for loading/saving Correction Group file.

@@ -1,5 +1,4 @@
 using Agilent.SA.InstInterfaces;
-using Agilent.SA.Presentation.Base;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
 using Isqc = Keysight.Ccl.Api;
@@ -7,7 +6,6 @@ using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Model;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Dialog;
 using System;
 using System.Diagnostics;
 using Agilent.SA.Application.ResourceCatalog;
@@ -54,7 +52,7 @@ namespace Xsa.Presentation.SaveRecall
                 if (!dataEntry.IsEnabled)
                 {
                     IMessageService messageService = InstrumentServiceProvider.GetService<IMessageService>();
-                    messageService.PostErrorMsg((Enum)Isqc.ScpiStatusNumber.massStorageError, dataEntry.DisabledMessage);
+                    messageService.PostErrorMsg((Enum)Isqc.ScpiStatusNumber.MassStorageError, dataEntry.DisabledMessage);
                     return;
                 }
                 _saveRecallServiceWpf.ExportDataToFile(ref fullFileName, dataEntry.FileType, dataEntry.DataIndex);

@@ -7,7 +7,6 @@ using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Application.ResourceCatalog;
-using Keysight.XFramework.Presentation.Dialog;
 
 namespace Xsa.Presentation.SaveRecall
 {

@@ -3,10 +3,8 @@ using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.GraphicsExtensions;
 using Keysight.XFramework.Model;
 using Keysight.XFramework.Presentation;
-using Keysight.XFramework.Presentation.Dialog;
 using System;
 using System.Diagnostics;
 

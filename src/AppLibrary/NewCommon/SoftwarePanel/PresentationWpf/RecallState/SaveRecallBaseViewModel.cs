@@ -8,34 +8,18 @@ using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Controls;
 
-using Agilent.SA.Main;
-using Agilent.MtGwx.ViewFramework.Keysight.SA.Settings;
-using Agilent.MtGwx.ViewFramework;
-using Agilent.MtGwx.Settings;
-using Agilent.MtGwx.ViewFramework.GraphicsInterface.UserExperience;
-using Agilent.MtGwx.ViewFramework.GraphicsInterface;
-using Agilent.MtGwx.ViewFramework.ViewService;
-using Agilent.MtGwx.ViewFramework.Keysight.SA.Settings.AppSetting;
-using Agilent.MtGwx.ViewFramework.Keysight.SA.Settings.Traces;
-using Agilent.MtGwx.ViewFramework.ViewCore.Behaviors;
-using Agilent.MtGwx.SettingsInterfaces;
 
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.Serialize;
 using Agilent.SA.Utils;
 using Agilent.SA.Application.ResourceCatalog;
-using Agilent.SA.ApplicationInterfaces;
-using Agilent.SA.Application.ResourceCatalog.Settings.Softkey;
 using Agilent.SA.LicenseHandlerInterfaces;
 using Agilent.SA.LogicalLicenseInterfaces;
 using Agilent.SA.Types;
 
-using Keysight.XFramework.Model.Common;
 using Keysight.XFramework.Presentation;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Model.InterPlugin;
-using Keysight.XFramework.Model.InterPlugin.Services;
 
 namespace Xsa.Presentation
 {
@@ -244,11 +228,11 @@ namespace Xsa.Presentation
 				{
 					if (IsSave)
 					{
-						serializer.Mode = SerializerMode.Serialize;
+						serializer.Mode = SerializerMode.Save;
 					}
 					else
 					{
-						serializer.Mode = SerializerMode.Deserialize;
+						serializer.Mode = SerializerMode.Recall;
 					}
 				}
 			}

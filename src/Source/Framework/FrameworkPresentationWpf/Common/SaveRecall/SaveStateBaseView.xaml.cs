@@ -1,6 +1,5 @@
 using Agilent.SA.InstInterfaces;
 using System.Windows.Controls;
-using Keysight.XFramework.Interaction;
 using Keysight.XFramework.Controls;
 using Keysight.XFramework.Common;
 

@@ -5,8 +5,6 @@ using Agilent.SA.Utils;
 using Keysight.XFramework.Presentation;
 using System;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Presentation.GestureLibrary;
-using Keysight.XFramework.Presentation.Hosts;
 using Keysight.SA.Data;
 using Xsa.Presentation.Common.SaveRecall;
 

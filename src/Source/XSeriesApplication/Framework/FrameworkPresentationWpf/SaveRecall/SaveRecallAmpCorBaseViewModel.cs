@@ -194,7 +194,9 @@ namespace Xsa.Presentation.SaveRecall
 		{
 			if (AmpCorrDataManager != null) AmpCorrDataManager.RefreshOnReentry();
 			if (MpaCorrDataManager != null) MpaCorrDataManager.RefreshOnReentry();
-			SelectedDataType = AmpCorrSelected.Value == 9 ? CorrectionType.MpaCorrections : CorrectionType.AmplitudeCorrections;
+			var selectedDataType = AmpCorrSelected.Value == 9 ? CorrectionType.MpaCorrections : CorrectionType.AmplitudeCorrections;
+			if (IsAvailable(selectedDataType))
+				SelectedDataType = selectedDataType;
 		}
 		#region Popup Files
 

@@ -1,0 +1,8 @@
+using Keysight.XFramework.Controls;
+
+namespace Xsa.Presentation
+{
+    public partial class SaveVirtualView : View
+    {
+    }
+}
