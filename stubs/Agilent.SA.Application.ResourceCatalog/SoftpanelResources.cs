@@ -33,6 +33,13 @@ namespace Agilent.SA.Application.ResourceCatalog
         public static string State { get { return "State"; } }
         public static string Trace { get { return "Trace"; } }
         public static string TraceFormat { get { return "Trace {0}"; } }
+        public static string TurnOffBreak { get { return "Turn Off Break"; } }
+        public static string ResumeSweep { get { return "Resume Sweep"; } }
+        public static string UserMenu { get { return "User Menu"; } }
+        public static string UserView { get { return "User View"; } }
+        public static string UserViewName { get { return "User View Name"; } }
+        public static string UserViewNamesUnique { get { return "User view names must be unique"; } }
+        public static string UserViewSavedAs { get { return "View saved as"; } }
 
         public static class Methods
         {
@@ -55,6 +62,7 @@ namespace Agilent.SA.Application.ResourceCatalog
             public static string DataType() { return "Data Type"; }
             public static string FileType() { return "File Type"; }
             public static string Limit() { return "Limit"; }
+            public static string Marker() { return "Marker"; }
             public static string Mask() { return "Mask"; }
             public static string MeasurementData() { return "Measurement Data"; }
             public static string Name() { return "Name"; }
@@ -71,6 +79,7 @@ namespace Agilent.SA.Application.ResourceCatalog
             public static string SelectCorrection1() { return "Select Correction"; }
             public static string SelectLimit() { return "Select Limit"; }
             public static string State() { return "State"; }
+            public static string SweepMeasure() { return "Sweep/Measure"; }
             public static string Theme() { return "Theme"; }
             public static string TraceAndState() { return "Trace + State"; }
             public static string UpdateImage() { return "Update Image"; }

@@ -20,6 +20,9 @@ namespace Agilent.SA.InstInterfaces
         /// <summary>Runs a named change (an action); ignoreDependents records no parameter.</summary>
         void TransactChange(string name, Func<string> labelFunc, Action change, bool ignoreDependents);
 
+        /// <summary>Runs a change known by its label (a key press), recording every parameter it altered.</summary>
+        void TransactChange(Func<string> labelFunc, Action change);
+
         /// <summary>Runs an action on a measurement, recorded under the item's label.</summary>
         void TransactChange(ActionUndoRedoItem item, Action change);
 

@@ -1,4 +1,5 @@
-// Stand-in for the instrument's description of a view (a result set): its name, label and results.
+// Stand-in for the instrument's description of a view (a result set): its name, label and results,
+// whether the user made it, whether it can be selected, and whether it is being edited as a clone.
 using System.Collections.Generic;
 
 namespace Agilent.SA.InstInterfaces
@@ -8,6 +9,9 @@ namespace Agilent.SA.InstInterfaces
         string Name { get; }
         string Label { get; }
         List<IResultInfo> Results { get; }
+        bool IsUserGen { get; }
+        bool IsSelectable { get; }
+        bool IsClonedForEdit { get; set; }
 
         void AddResult(IResultInfo result);
 

@@ -38,6 +38,11 @@ namespace Agilent.SA.InstInterfaces
             Transact(name, labelFunc, change, Tracked(null, ignoreDependents));
         }
 
+        public void TransactChange(Func<string> labelFunc, Action change)
+        {
+            TransactChange(labelFunc(), labelFunc, change, false);
+        }
+
         public void TransactChange(ActionUndoRedoItem item, Action change)
         {
             TransactChange(item.Name, item.LabelFunc, change, false);

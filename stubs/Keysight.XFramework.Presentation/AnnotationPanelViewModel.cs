@@ -1,4 +1,4 @@
-// Stand-in for the framework's annotation panel view model: the annotations over the graphs, over its model.
+// Stand-in for the framework's annotation panel view model: the annotations over the graphs, over its model, shown while Visible.
 using Keysight.XFramework.Common;
 
 namespace Keysight.XFramework.Presentation
@@ -8,6 +8,10 @@ namespace Keysight.XFramework.Presentation
         public AnnotationPanelViewModel(object model, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             : base(model, parent, viewLocator, serviceContext)
         {
+            Visible = new LocalValue<bool>("Visible") { Value = true };
+            AddValue(Visible);
         }
+
+        public LocalValue<bool> Visible { get; private set; }
     }
 }

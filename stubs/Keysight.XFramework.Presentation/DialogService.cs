@@ -16,6 +16,11 @@ namespace Keysight.XFramework.Presentation
                 Shown.Add(messageBox);
         }
 
+        public void Show(XMessageBox messageBox, object owner, object animationOrigin, bool topMost)
+        {
+            Show(messageBox);
+        }
+
         public void SuppressAllOverlays(bool suppress)
         {
             OverlaysSuppressed = suppress;

@@ -5,6 +5,9 @@ namespace Keysight.XFramework.Presentation
     {
         void Show(XMessageBox messageBox);
 
+        /// <summary>Shows a message box for its owner, opening from the animation origin, above other overlays when topMost.</summary>
+        void Show(XMessageBox messageBox, object owner, object animationOrigin, bool topMost);
+
         void SuppressAllOverlays(bool suppress);
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the framework's result-set layout node: a horizontal (H) or vertical (V) split of child
 // nodes, or a leaf (L) window holding a result; each has a size relative to its siblings (1 when none
-// is given). Leaves are numbered from 1 in the order of the layout text.
+// is given). Leaves are numbered from 1 in the order of the layout text, which ToString gives back.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -32,6 +33,12 @@ namespace Keysight.XFramework.Presentation
         public IEnumerable<LayoutNode> Leaves
         {
             get { return IsLeaf ? new[] { this } : Children.SelectMany(c => c.Leaves); }
+        }
+
+        /// <summary>The node as layout text, with its size ("[V 1 [L 0.6] [L 0.4]]").</summary>
+        public override string ToString()
+        {
+            return "[" + Kind + " " + Size.ToString("R", CultureInfo.InvariantCulture) + string.Concat(Children.Select(c => " " + c)) + "]";
         }
 
         public void ResizeChildren(params GridLength[] sizes)

@@ -1,7 +1,9 @@
 // Stand-in for the framework's result set view model: a layout of windows (see ResultSetLayout) and the
 // results shown in them, its name, and its dirty, user-defined, annotation and edit-mode state.
 // Naming the result set looks its view info up (SetViewInfo); adding and removing results is told to
-// ResultAdded and ResultRemoved.
+// ResultAdded and ResultRemoved. Setting a layout tells LayoutChanged that windows were added; the layout
+// and its results as they were when last set, or when the result set was last made clean (IsDirty false),
+// are what ResetLayout goes back to. A zoomed result set shows its selected window alone.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +18,8 @@ namespace Keysight.XFramework.Presentation
         private string _resultSetName;
         private bool _editMode;
         private EditModeType _editModeConfiguration;
+        private string _savedLayout;
+        private List<ResultViewModel> _savedContents = new List<ResultViewModel>();
 
         public ResultSetViewModel(IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             : base(parent, viewLocator, serviceContext)
@@ -24,6 +28,11 @@ namespace Keysight.XFramework.Presentation
             IsUserDefined = new LocalValue<bool>("IsUserDefined");
             AnnotationEnabled = new LocalValue<bool>("AnnotationEnabled") { Value = true };
             Layout = new LocalValue<ResultSetLayout>("Layout");
+            IsDirty.Changed += (sender, e) =>
+            {
+                if (!IsDirty.Value)
+                    SaveLayout();
+            };
         }
 
         public string ResultSetName
@@ -58,7 +67,11 @@ namespace Keysight.XFramework.Presentation
             }
         }
 
+        public bool IsZoomed { get; private set; }
+
         public event EventHandler<EditModeEventArgs> EditModeChanged;
+
+        public event EventHandler<LayoutEventArgs> LayoutChanged;
 
         public void SetEditModeConfiguration(EditModeType editModeType)
         {
@@ -72,7 +85,59 @@ namespace Keysight.XFramework.Presentation
 
         public void SetLayoutFromText(string text)
         {
-            Layout.Value = ResultSetLayout.Parse(text);
+            SetLayout(text, null);
+        }
+
+        /// <summary>Sets the layout and the results its windows show, in order (blank windows for nulls), then tells LayoutChanged.</summary>
+        internal void SetLayout(string text, IList<ResultViewModel> contents)
+        {
+            var layout = ResultSetLayout.Parse(text);
+            var leaves = layout.Root.Leaves.ToList();
+            for (int i = 0; contents != null && i < contents.Count && i < leaves.Count; i++)
+            {
+                if (contents[i] == null)
+                    continue;
+                if (!_results.Contains(contents[i]))
+                    AddResult(contents[i]);
+                leaves[i].Content = contents[i];
+            }
+            Layout.Value = layout;
+            SaveLayout();
+            LayoutChanged?.Invoke(this, new LayoutEventArgs(LayoutChange.AddNodes));
+        }
+
+        /// <summary>The results the windows show, in order (null for a blank window).</summary>
+        internal List<ResultViewModel> GetContents()
+        {
+            return GetLeafNodes().Select(GetResultViewModel).ToList();
+        }
+
+        public void SetIsZoomed(bool isZoomed)
+        {
+            IsZoomed = isZoomed;
+            NotifyOfPropertyChange(() => IsZoomed);
+        }
+
+        /// <summary>Goes back to the layout last set or made clean; with unzoom, the result set is unzoomed too.</summary>
+        public void ResetLayout(bool unzoom)
+        {
+            if (unzoom)
+                SetIsZoomed(false);
+            if (_savedLayout == null)
+                return;
+            var contents = _savedContents;
+            foreach (var result in _results.Except(contents).ToList())
+                RemoveResult(result);
+            SetLayout(_savedLayout, contents);
+            IsDirty.Value = false;
+        }
+
+        private void SaveLayout()
+        {
+            if (Layout.Value == null)
+                return;
+            _savedLayout = Layout.Value.Root.ToString();
+            _savedContents = GetContents();
         }
 
         public void ResizeChildren(params GridLength[] sizes)
@@ -99,13 +164,25 @@ namespace Keysight.XFramework.Presentation
             return result;
         }
 
-        public void RemoveResult(ResultViewModel result)
+        public void RemoveResult(UndockablePaneViewModel pane)
         {
-            if (!_results.Remove(result))
+            var result = pane as ResultViewModel;
+            if (result == null || !_results.Remove(result))
                 return;
             foreach (var leaf in GetLeafNodes().Where(n => n.Content == result))
                 leaf.Content = null;
             ResultRemoved(result);
+        }
+
+        public ResultViewModel GetResultViewModel(LayoutNode node)
+        {
+            return node != null ? node.Content as ResultViewModel : null;
+        }
+
+        /// <summary>The result in the window of that number (from 1), or null.</summary>
+        public ResultViewModel GetResultByOrdinal(int ordinal)
+        {
+            return GetResultViewModel(GetLeafNodes().FirstOrDefault(n => n.Ordinal == ordinal));
         }
 
         /// <summary>Replaces the results: the windows of the layout show them in order.</summary>

@@ -5,7 +5,7 @@ using Keysight.XFramework.Common;
 
 namespace Keysight.XFramework.Presentation
 {
-    public class ResultViewModel : ViewModelBase
+    public class ResultViewModel : UndockablePaneViewModel
     {
         private int _resultNumber;
 

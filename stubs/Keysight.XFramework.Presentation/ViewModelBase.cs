@@ -170,6 +170,20 @@ namespace Keysight.XFramework.Presentation
             Deactivated(View);
         }
 
+        /// <summary>Refreshes the view values of the view model and of its children (a display update).</summary>
+        protected virtual void Refresh()
+        {
+            foreach (var value in _values.OfType<IViewValueLifecycleNotifications>())
+                value.Refresh();
+            foreach (var child in _children.OfType<ViewModelBase>().ToList())
+                child.Refresh();
+        }
+
+        internal void RemoveChild(IViewModel child)
+        {
+            _children.Remove(child);
+        }
+
         protected virtual void Activated(object view)
         {
         }

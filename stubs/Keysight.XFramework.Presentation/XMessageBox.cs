@@ -1,4 +1,4 @@
-// Stand-in for the framework's message box: its text, buttons, placement and how long it stays.
+// Stand-in for the framework's message box: its text, buttons, icon, placement, how long it stays and whether it is modal.
 namespace Keysight.XFramework.Presentation
 {
     public class XMessageBox
@@ -10,8 +10,10 @@ namespace Keysight.XFramework.Presentation
 
         public string Message { get; set; }
         public DialogButtons Buttons { get; set; }
+        public MessageBoxIcon Icon { get; set; }
         public Placement Placement { get; set; }
         public int SecondsUntilAutoClose { get; set; }
         public bool TakeFocus { get; set; }
+        public bool IsModal { get; set; }
     }
 }

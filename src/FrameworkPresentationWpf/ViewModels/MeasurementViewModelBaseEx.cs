@@ -18,7 +18,6 @@ using Agilent.SA.Types;
 using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
-using Keysight.XFramework.Controls.Calendar;
 using Keysight.XFramework.Controls.Infrastructure;
 using Keysight.XFramework.Controls.Keypad;
 using Keysight.XFramework.Presentation;
@@ -117,6 +116,36 @@ namespace Xsa.Presentation
             }
         }
 
+        public MeasurementViewModelBaseEx(MeasurementViewData viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
+            : base(viewData, parent, viewLocator, serviceContext)
+        {
+            ViewData = viewData;
+            Data = viewData.Data;
+            Measurement = viewData.Measurement;
+            Fphandler = new FrontPanelHandler();
+            ResultViews = new Dictionary<string, IViewModel>();
+            _userViewNumber = new Dictionary<string, int>();
+            _viewAdapter = new MeasurementViewAdapter(Measurement);
+            var dispatcher = Dispatcher;
+            _updateTimer = new DisplayTimer(Refresh, update => dispatcher.BeginInvoke(update, _timerPriority));
+        }
+
+        protected override void Dispose(bool isDisposing)
+        {
+            if (isDisposing && !_disposed)
+            {
+                _disposed = true;
+                DisconnectEvents();
+                if (SystemSettingsService != null)
+                    SystemSettingsService.Changed -= SystemSettingsChanged;
+                if (_activeViewNameParam != null)
+                    _activeViewNameParam.AfterValueChanged -= OnActiveViewNameChanged;
+                if (_updateTimer != null)
+                    _updateTimer.Dispose();
+            }
+            base.Dispose(isDisposing);
+        }
+
         protected void Initialize()
         {
             Trace.WriteLine("MeasVM Initialize " + this.GetHashCode() + " " + this.ToString() + DateTime.Now.ToLongTimeString());
@@ -142,7 +171,7 @@ namespace Xsa.Presentation
                 {
                     _displayEnable = _displayEnableParam.Value;
 
-                    if (!Dispatcher.CheckAccess())
+                    if (Dispatcher.CheckAccess())
                     {
                         OnDisplayEnableToggle();
                     }
@@ -152,7 +181,7 @@ namespace Xsa.Presentation
                     }
                 }
             });
-            AddValue(new DependencyValue(Data, "WindowState")
+            AddValue(new DependencyValue(Data, "WindowState", "WindowState")
             {
                 ChangedAction = OnToggleWindowState
             });
@@ -671,7 +700,7 @@ namespace Xsa.Presentation
         {
             string localAppName = Measurement is IMeasurement && ((IMeasurement)Measurement).ParentApplication != null ? ((IMeasurement)Measurement).ParentApplication.Name : null;
             if (_disposed || string.IsNullOrEmpty(viewName) || !ResultViews.ContainsKey(viewName) || viewName != _activeViewNameParam.Value || Measurement == null || Measurement.MeasurementInfo == null ||
-                Measurement.MeasurementInfo.Name != measurementName || localAppName == null || ((IMeasurement)Measurement).ParentApplication.Name != localAppName)
+                Measurement.MeasurementInfo.Name != measurementName || localAppName == null || ((IMeasurement)Measurement).ParentApplication.Name != applicationName)
             {
                 return;
             }
@@ -735,7 +764,7 @@ namespace Xsa.Presentation
             var clone = Reflect.CreateInstance<ResultSetViewModelEx>(type, new object[] {model ?? Reflect.NullArgument<IViewDataEx>(), this, childLocator, ServiceContext}, false);
             if (clone == null)
             {
-                throw new InvalidOperationException(string.Format("Child view model type {0} must have a constructor that accepts four arguments: IViewDataEx, IViewModel, ViewLocator, ServiceContract. The first and second arguments can be specialized, but must be bases of the types {1} and {2}, respectively.", type.Name, model.GetType(),GetType()));
+                throw new InvalidOperationException(string.Format("Child view model type {0} must have a constructor that accepts four arguments: IViewDataEx, IViewModel, ViewLocator, ServiceContract. The first and second arguments can be specialized, but must be bases of the types {1} and {2}, respectively.", type.Name, model != null ? model.GetType() : typeof(IViewDataEx),GetType()));
             }
             clone.IsUserDefined.Value = true;
             clone.Name.Value = name;
@@ -1682,7 +1711,7 @@ namespace Xsa.Presentation
                 var enumerator = members.Members.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    var item = enumerator.Value as EnumMemberInfo;
+                    var item = enumerator.Value as Keysight.SA.Data.EnumMemberInfo;
                     if (item != null && item.DisplayName == "User")
                     {
                         members.Value = item.EnumValue;
@@ -1791,7 +1820,7 @@ namespace Xsa.Presentation
                     this, "Done", KeyboardDialogViewModel.EnterKeyBehavior.Accept, ValidateName,
                 () =>
                 {
-                    if (_dlg != null && _dlg.ModalButton == DialogButtons.Ok)
+                    if (_dlg != null && _dlg.ModalButton == DialogButtons.OK)
                     {
                         SaveView();
                     }
@@ -1830,7 +1859,7 @@ namespace Xsa.Presentation
             CloneResultSet(rsvm, _userViewName.ValueAsString);
             XMessageBox messageBox = new XMessageBox()
             {
-                Buttons = DialogButtons.Ok,
+                Buttons = DialogButtons.OK,
                 Icon = MessageBoxIcon.Information,
                 Placement = Placement.Center,
                 SecondsUntilAutoClose = 3,
@@ -1853,7 +1882,7 @@ namespace Xsa.Presentation
                 this, "Done", KeyboardDialogViewModel.EnterKeyBehavior.Accept, ValidateName,
             () =>
             {
-                if (_dlg != null && _dlg.ModalButton == DialogButtons.Ok)
+                if (_dlg != null && _dlg.ModalButton == DialogButtons.OK)
                 {                      
                     RenameView();
                 }
@@ -1955,7 +1984,7 @@ namespace Xsa.Presentation
                 {
                     XMessageBox _Mmdlg = new XMessageBox()
                     {
-                        Buttons = DialogButtons.Ok,
+                        Buttons = DialogButtons.OK,
                         Icon = MessageBoxIcon.Information,
                         Placement = Placement.Center,
                         TakeFocus = true,
