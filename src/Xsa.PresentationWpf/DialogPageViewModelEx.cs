@@ -124,9 +124,8 @@ namespace Xsa.Presentation
 
         private void OnUndoRedoListsChanged(object sender, EventArgs e)
         {
-            if (!this.Dispatcher.CheckAccess())
+            if (UiDispatch.QueueIfOffUiThread(this, (Action<object, EventArgs>)OnUndoRedoListsChanged, sender, e))
             {
-                this.Dispatcher.BeginInvoke((Action<object, EventArgs>)OnUndoRedoListsChanged, sender, e);
                 return;
             }
             if (_undo != null)

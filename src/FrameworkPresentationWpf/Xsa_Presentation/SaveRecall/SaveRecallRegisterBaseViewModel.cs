@@ -317,13 +317,9 @@ namespace Xsa.Presentation.SaveRecall
 
             void action() => this.DoUpdateRegisterState(register);
 
-            if (this.Dispatcher.CheckAccess())
+            if (!UiDispatch.QueueIfOffUiThread(this, new Action(action)))
             {
                 action();
-            }
-            else
-            {
-                this.Dispatcher.BeginInvoke(new Action(action));
             }
         }
 
@@ -340,13 +336,9 @@ namespace Xsa.Presentation.SaveRecall
                 }
             }
 
-            if (this.Dispatcher.CheckAccess())
+            if (!UiDispatch.QueueIfOffUiThread(this, new Action(action)))
             {
                 action();
-            }
-            else
-            {
-                this.Dispatcher.BeginInvoke(new Action(action));
             }
         }
 

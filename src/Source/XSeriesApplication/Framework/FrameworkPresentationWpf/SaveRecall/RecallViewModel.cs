@@ -130,9 +130,8 @@ namespace Xsa.Presentation.SaveRecall
 		private void OnUndoRedoListsChanged(object sender, EventArgs e)
 		{
 			// C++ stack or data objects may change on non UI thread (e.g. use case in CCL, or non UI thread to measurement to UI thread)
-			if (!Dispatcher.CheckAccess())
+			if (UiDispatch.QueueIfOffUiThread(this, new Action<object, EventArgs>(OnUndoRedoListsChanged), sender, e))
 			{
-				Dispatcher.BeginInvoke(new Action<object, EventArgs>(OnUndoRedoListsChanged), sender, e);
 				return;
 			}
 			if (_undo != null)
