@@ -93,9 +93,19 @@ namespace Agilent.SA.InstInterfaces
             return Path.Combine(AppDirectory(appInfo), "screen");
         }
 
+        /// <summary>The folder of a kind of data: the corrections of every kind share one.</summary>
         public string GetDataDefaultDirectory(DataContainerType containerType, IApplicationInfo appInfo)
         {
-            return Path.Combine(AppDirectory(appInfo), "data", containerType.ToString());
+            switch (containerType)
+            {
+                case DataContainerType.AmplitudeCorrection:
+                case DataContainerType.MpaCorrection:
+                case DataContainerType.NoiseCorrection:
+                case DataContainerType.CorrectionSentinel:
+                    return Path.Combine(AppDirectory(appInfo), "data", "corrections");
+                default:
+                    return Path.Combine(AppDirectory(appInfo), "data", containerType.ToString());
+            }
         }
 
         public string GetSequenceDefaultDirectory(IApplicationInfo appInfo)

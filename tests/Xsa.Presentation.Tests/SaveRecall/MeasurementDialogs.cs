@@ -53,7 +53,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         {
             _isSave = isSave;
             Initialize();
-            InitializeSaveRecallPanel("MaskSaveRecallPanel", MaskFileActionSettingName, SoftpanelResources.Methods.SaveAs_Slider);
+            InitializeSaveRecallPanel("MaskSaveRecallPanel", MaskFileActionSettingName, isSave ? (Func<string>)SoftpanelResources.Methods.SaveAs_Slider : SoftpanelResources.Methods.RecallFrom);
         }
 
         protected override bool IsSave { get { return _isSave; } }

@@ -162,8 +162,17 @@ namespace Xsa.Presentation.Tests.SaveRecall
             States.Add(new DataSerializer(containerType, prefix, Service.GetDataDefaultDirectory(containerType, null)));
         }
 
+        /// <summary>Gives the instrument an internal source with a frequency setting, and returns that setting.</summary>
+        public NumericParameter AddInternalSource()
+        {
+            var frequency = new NumericParameter("Source Freq", 1e9, "Hz");
+            InstrumentServiceProvider.Register<IInternalSourceCtrl>(new InternalSourceCtrl(new DataDictionary { frequency }));
+            return frequency;
+        }
+
         public void Dispose()
         {
+            InstrumentServiceProvider.Unregister<IInternalSourceCtrl>();
             Service.Dispose();
             if (Directory.Exists(UserDirectory))
                 Directory.Delete(UserDirectory, true);

@@ -1,9 +1,12 @@
 using System.IO;
+using Agilent.SA.Application;
+using Agilent.SA.InstInterfaces;
 using System.Linq;
 using System.Threading;
 using Agilent.SA.Serialize;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
+using Xsa.Presentation.Common.SaveRecall;
 using Xsa.Presentation.SaveRecall;
 using Xsa.Presentation.Tests.Support;
 using Xunit;
@@ -136,6 +139,160 @@ namespace Xsa.Presentation.Tests.SaveRecall
                 Assert.Equal(traces.GetValues(2), traces.GetValues(4));
                 Assert.Equal(TraceWOAll.Trace4, host.TraceRecall.Value);
                 Assert.Equal(traceFile, traces.LastFilePath);
+            }
+        }
+
+        [Fact]
+        public void AmplitudeAndMultiportCorrectionsAreSavedAndRecalled()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                var ampcor = host.Serializer(DataContainerType.AmplitudeCorrection);
+                var mpa = host.Serializer(DataContainerType.MpaCorrection);
+                ampcor.SetValues(3, new[] { 1e6, 0.5 }, new[] { 2e6, 1.5 });
+                mpa.SetValues(12, new[] { 5e9, -3.0 });
+                host.AmpcorSelected.Value = 3;
+                host.MpaSaveSelection.Value = 12;
+                var save = host.Open(dialog => new SaveAmpCorViewModel(host.ViewData, dialog, new Locator("Save", "Correction"), host.Context));
+                SaveRecallHost.Browse(save, "CorrectionsFileActionSetting").Commit("ampcor3");
+                save.GetAncestor<DialogViewModel>().Activate();
+                SaveRecallHost.Choose(save, "AvailableDataTypes", CorrectionType.MpaCorrections);
+                SaveRecallHost.Browse(save, "CorrectionsFileActionSetting").Commit("mpa12");
+                host.AmpcorSelected.Value = 5;
+                var recall = host.OpenRecall<RecallAmpCorViewModel>();
+                SaveRecallHost.Browse(recall, "CorrectionsFileActionSetting").Commit(Path.Combine(ampcor.FolderDirectory, "ampcor3.csv"));
+
+                Assert.Equal(ampcor.GetValues(3), ampcor.GetValues(5));
+                Assert.Equal(new[] { "5000000000,-3" }, File.ReadAllLines(Path.Combine(mpa.FolderDirectory, "mpa12.csv")));
+            }
+        }
+
+        [Fact]
+        public void CorrectionGroupSavedIsRecalled()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                var group = host.Serializer(DataContainerType.CorrectionSentinel);
+                group.SetValues(0, new[] { 1.0, 30e6, 2.5 }, new[] { 2.0, 1e9, 4.0 });
+                var save = host.Open(dialog => new SaveRecallCorrectionGroupViewModel(host.ViewData, dialog, new Locator("Save", "CorrectionGroup"), host.Context, true));
+                SaveRecallHost.Browse(save, "CorrectionsFileActionSetting").Commit("emc");
+                var saved = group.GetValues(0);
+                group.SetValues(0, new[] { 0.0 });
+                var recall = host.OpenRecall<SaveRecallCorrectionGroupViewModel>();
+                SaveRecallHost.Browse(recall, "CorrectionsFileActionSetting").Commit(Path.Combine(group.FolderDirectory, "emc.csv"));
+
+                Assert.Equal(saved, group.GetValues(0));
+                Assert.False(recall.GetAncestor<DialogViewModel>().IsActive);
+            }
+        }
+
+        [Fact]
+        public void LimitLinesAndMasksAreSavedAndRecalled()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                var limits = host.Serializer(DataContainerType.LimitLines);
+                var masks = host.Serializer(DataContainerType.Mask);
+                limits.SetValues(2, new[] { 1e9, -10.0 });
+                masks.SetValues(1, new[] { 2e9, -40.0 });
+                host.SelectedLimit.Value = 3;
+                var saveLimit = host.Open(dialog => new SaveFixedCountLimitViewModel(host.ViewData, dialog, new Locator("Save", "Limit"), host.Context, 6));
+                SaveRecallHost.Browse(saveLimit, "LimitsFileActionSetting").Commit("limit3");
+                var saveMask = host.Open(dialog => new MaskViewModel(host.ViewData, dialog, new Locator("Save", "Mask"), host.Context, true));
+                SaveRecallHost.Browse(saveMask, "MasksFileActionSetting").Commit("upper");
+                host.SelectedLimit.Value = 5;
+                var recallLimit = host.OpenRecall<RecallFixedCountLimitViewModel>();
+                SaveRecallHost.Browse(recallLimit, "LimitsFileActionSetting").Commit(Path.Combine(limits.FolderDirectory, "limit3.csv"));
+                var recallMask = host.OpenRecall<MaskViewModel>();
+                SaveRecallHost.Choose(recallMask, "AvailableMaskTypes", MaskKind.Lower);
+                SaveRecallHost.Browse(recallMask, "MasksFileActionSetting").Commit(Path.Combine(masks.FolderDirectory, "upper.mask"));
+
+                Assert.Equal(limits.GetValues(2), limits.GetValues(4));
+                Assert.Equal(masks.GetValues(1), masks.GetValues(2));
+            }
+        }
+
+        [Fact]
+        public void SourceWaveformSavedAsASequenceIsRecalledAsASegment()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                var sourceFrequency = host.AddInternalSource();
+                sourceFrequency.Value = 2e9;
+                host.CenterFrequency.Value = 3e9;
+                var save = host.Open(dialog => new SaveRecallInternalSourceWaveformViewModel(host.ViewData, dialog, new Locator("Save", "waveformSegment"), host.Context, true, SourceWaveformType.Sequence));
+                SaveRecallHost.Browse(save, "SourceWaveformFileAction").Commit("wave");
+                sourceFrequency.Value = 1e9;
+                host.CenterFrequency.Value = 1e9;
+                var recall = host.OpenRecall<SaveRecallInternalSourceWaveformViewModel>();
+                SaveRecallHost.Browse(recall, "SourceWaveformFileAction").Commit(Path.Combine(host.Service.GetSequenceDefaultDirectory(null), "wave.seq"));
+
+                Assert.Equal(2e9, sourceFrequency.Value);
+                Assert.Equal(1e9, host.CenterFrequency.Value);
+            }
+        }
+
+        [Fact]
+        public void FileBrowserOffersPrefixNumberExtensionAndTheCurrentApplicationsFolder()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                host.Applications.Add(new InstrumentApplication("PNOISE", "Phase Noise", new DataDictionary()) { Order = 1 });
+                var stateFolder = host.Service.GetStateDefaultDirectory(null);
+                Directory.CreateDirectory(stateFolder);
+                File.WriteAllText(Path.Combine(stateFolder, "State_0004.state"), string.Empty);
+                host.Serializer(DataContainerType.MeasResults).LastFilePath = "/results/last.txt";
+
+                var state = SaveRecallHost.Browse(host.Open(dialog => new SaveStateViewModel(host.ViewData, dialog, new Locator("Save", "State"), host.Context)), "SaveStateSaveToFile").Configuration;
+                var results = SaveRecallHost.Browse(host.Open(dialog => new SaveSingleMeasurementResultViewModel(host.ViewData, dialog, new Locator("Save", "MeasData"), host.Context)), "SaveMeasDataSaveToFile").Configuration;
+
+                Assert.Equal(("State_", 5, ".state", "SA"), (state.Prefix, state.FileIndex, state.FileFilterExtension, state.PathUIShortName));
+                Assert.Equal(FileBrowserConfiguration.SaveRecallMode.Save, state.Mode);
+                Assert.Equal((stateFolder, "Spectrum Analyzer"), (state.SystemPaths.Single().Path, state.SystemPaths.Single().Name));
+                Assert.Equal("No State files found", state.NoFileFoundMessage);
+                Assert.Equal(("MeasR_", ".txt"), (results.Prefix, results.DefaultExtension));
+            }
+        }
+
+        [Fact]
+        public void UserShortcutsStayInStepBetweenTheBrowserAndTheSystemData()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                var page = host.Open(dialog => new SaveStateViewModel(host.ViewData, dialog, new Locator("Save", "State"), host.Context));
+                var browser = SaveRecallHost.Browse(page, "SaveStateSaveToFile");
+                browser.Configuration.UserPaths = new FileBrowserShortcutCollection { FileBrowserShortcut.CreateUserShortcut("/data/usb", "USB") };
+                browser.Commit("one");
+                var mirrored = host.Shortcuts.Value;
+                var reopened = host.Open(dialog => new SaveStateViewModel(host.ViewData, dialog, new Locator("Save", "State"), host.Context));
+                var config = SaveRecallHost.Browse(reopened, "SaveStateSaveToFile").Configuration;
+                host.Shortcuts.Value = "1|'Lab'\t'/lab'";
+
+                Assert.Equal("1|'USB'\t'/data/usb'", mirrored);
+                Assert.Equal(("Lab", "/lab"), (config.UserPaths.Single().Name, config.UserPaths.Single().Path));
+            }
+        }
+
+        [Fact]
+        public void RecallDialogOffersWhatTheInstrumentHasAndUndoesItsChanges()
+        {
+            using (var host = new SaveRecallHost())
+            {
+                host.AmpcorAllowed.Value = false;
+                host.AddInternalSource();
+                var dialog = new RecallViewModel(host.ViewData, null, new Locator("Recall"), host.Context, false, true);
+                dialog.Activate();
+                host.Instrument.UndoRedo.TransactChange(host.CenterFrequency, () => "Center Freq", () => host.CenterFrequency.Value = 2e9, true);
+                var undo = (LocalActionValue)dialog.Values["Undo"];
+                var tip = undo.ToolTip;
+                undo.Invoke();
+
+                Assert.Equal(new[] { "RecallStateViewModel", "RecallVirtualViewVM", "RecallAmpCorViewModel", "SaveRecallInternalSourceWaveformViewModel" },
+                    dialog.ChildViewModels.Select(child => child.GetType().Name));
+                Assert.Equal("Center Freq", tip);
+                Assert.Equal(1e9, host.CenterFrequency.Value);
+                Assert.True(undo.IsReadOnly);
+                Assert.False(((LocalActionValue)dialog.Values["Redo"]).IsReadOnly);
             }
         }
     }
