@@ -1,53 +1,43 @@
-// Stand-in for the instrument's integer parameter: the value is held inside [MinValue, MaxValue].
+// Stand-in for the instrument's whole-number parameter (a count, or a selection number: trace, register, correction):
+// a value is rounded to a whole number held inside [MinValue, MaxValue]; its text form is the number.
 using System;
-using System.Globalization;
 
 namespace Keysight.SA.Data
 {
-    public class IntParameter : Parameter, IIntParameter
+    public class IntParameter : NumericParameter, IIntParameter
     {
-        private int _min = int.MinValue;
-        private int _max = int.MaxValue;
-
-        public IntParameter()
-            : this(null)
-        {
-        }
-
-        public IntParameter(string key, int value = 0)
+        public IntParameter(string key = null, int value = 0)
             : base(key, value)
         {
+            MinValue = int.MinValue;
+            MaxValue = int.MaxValue;
+            FormatString = "{0}";
             DefaultValue = value;
-        }
-
-        public new int Value
-        {
-            get { return (int)base.Value; }
-            set { base.Value = value; }
         }
 
         public int DefaultValue { get; set; }
 
-        public int MinValue
+        int IIntParameter.Value
         {
-            get { return _min; }
-            set { _min = value; Value = Value; }
+            get { return (int)Value; }
+            set { Value = value; }
         }
 
-        public int MaxValue
+        int IIntParameter.MinValue
         {
-            get { return _max; }
-            set { _max = value; Value = Value; }
+            get { return (int)MinValue; }
+            set { MinValue = value; }
+        }
+
+        int IIntParameter.MaxValue
+        {
+            get { return (int)MaxValue; }
+            set { MaxValue = value; }
         }
 
         protected override object Coerce(object value)
         {
-            return Math.Min(Math.Max(Convert.ToInt32(value, CultureInfo.InvariantCulture), _min), _max);
-        }
-
-        protected override object Parse(string text)
-        {
-            return int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
+            return (int)Math.Round((double)base.Coerce(value));
         }
     }
 }
