@@ -1,5 +1,5 @@
-// Stand-in for the instrument's whole-number parameter: a numeric parameter whose value is rounded to a
-// whole number; seen as an IIntParameter (a selection number) it reads and writes ints inside its limits.
+// Stand-in for the instrument's whole-number parameter (a count, or a selection number: trace, register, correction):
+// a value is rounded to a whole number held inside [MinValue, MaxValue]; its text form is the number.
 using System;
 
 namespace Keysight.SA.Data
@@ -9,32 +9,35 @@ namespace Keysight.SA.Data
         public IntParameter(string key = null, int value = 0)
             : base(key, value)
         {
+            MinValue = int.MinValue;
+            MaxValue = int.MaxValue;
+            FormatString = "{0}";
             DefaultValue = value;
-        }
-
-        int IIntParameter.Value
-        {
-            get { return Convert.ToInt32(Value); }
-            set { Value = value; }
         }
 
         public int DefaultValue { get; set; }
 
+        int IIntParameter.Value
+        {
+            get { return (int)Value; }
+            set { Value = value; }
+        }
+
         int IIntParameter.MinValue
         {
-            get { return (int)Math.Max(MinValue, int.MinValue); }
+            get { return (int)MinValue; }
             set { MinValue = value; }
         }
 
         int IIntParameter.MaxValue
         {
-            get { return (int)Math.Min(MaxValue, int.MaxValue); }
+            get { return (int)MaxValue; }
             set { MaxValue = value; }
         }
 
         protected override object Coerce(object value)
         {
-            return Math.Round((double)base.Coerce(value));
+            return (int)Math.Round((double)base.Coerce(value));
         }
     }
 }

@@ -163,10 +163,6 @@ namespace Xsa.Presentation.Tests.Values
             }
 
             public IViewValueCollection Values { get { return _values; } }
-            public IViewValueCollection Settings { get { throw new NotSupportedException(); } }
-            public event System.ComponentModel.PropertyChangedEventHandler ModelChanged { add { } remove { } }
-            public Keysight.XFramework.Common.Transactions.Transaction BeginEdit(string description = null) { throw new NotSupportedException(); }
-            public Keysight.XFramework.Common.Transactions.Transaction BeginRead() { throw new NotSupportedException(); }
             public IViewValue this[string name] { get { return _values[name]; } }
             public IMeasurementEx Measurement { get { throw new NotSupportedException(); } }
             public IDataDictionary Data { get { throw new NotSupportedException(); } }
@@ -177,6 +173,10 @@ namespace Xsa.Presentation.Tests.Values
             public bool TrySafeGetCopy<T>(string name, out T result) where T : ParamValue { throw new NotSupportedException(); }
             public T SafeGetParameter<T>(string name) where T : class { throw new NotSupportedException(); }
             public bool TrySafeGetParameter<T>(string name, out T result) where T : class { throw new NotSupportedException(); }
+            public IViewValueCollection Settings { get { throw new NotSupportedException(); } }
+            public event System.ComponentModel.PropertyChangedEventHandler ModelChanged { add { } remove { } }
+            public Keysight.XFramework.Common.Transactions.Transaction BeginEdit(string description = null) { throw new NotSupportedException(); }
+            public Keysight.XFramework.Common.Transactions.Transaction BeginRead() { throw new NotSupportedException(); }
         }
     }
 }
