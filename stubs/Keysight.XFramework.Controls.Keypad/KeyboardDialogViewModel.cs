@@ -21,8 +21,7 @@ namespace Keysight.XFramework.Controls.Keypad
 
         public enum EnterKeyBehavior
         {
-            Accept,
-            NewLine
+            Accept
         }
 
         public static KeyboardDialogViewModel Instance { get; private set; }
