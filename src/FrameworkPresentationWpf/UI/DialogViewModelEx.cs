@@ -81,9 +81,8 @@ namespace Xsa.Presentation
 
         private void OnUndoRedoListsChanged(object sender, EventArgs e)
         {
-            if (!Dispatcher.CheckAccess())
+            if (UiDispatch.QueueIfOffUiThread(this, new Action<object, EventArgs>(OnUndoRedoListsChanged), sender, e))
             {
-                Dispatcher.BeginInvoke(new Action<object, EventArgs>(OnUndoRedoListsChanged), sender, e);
                 return;
             }
 
