@@ -13,7 +13,7 @@ namespace Xsa.Presentation.Tests
         private event PropertyChangedEventHandler Source;
 
         [Fact]
-        public void RepeaterSubscribesToItsSourceOnlyWhileAHandlerIsAttached()
+        public void Repeater_subscribes_to_its_source_only_while_a_handler_is_attached()
         {
             var repeater = new PropertyChangedEventRepeater(this, h => Source += h, h => Source -= h);
             var seen = new List<object>();
@@ -35,7 +35,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void AddRangeRaisesOneEventAndEditingHoldsEvents()
+        public void Add_range_raises_one_event_and_editing_holds_events()
         {
             var collection = new ObservableCollectionEx<int>();
             var events = new List<NotifyCollectionChangedEventArgs>();
@@ -56,7 +56,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void UnitTablesHoldEveryAntennaUnit()
+        public void Unit_tables_hold_every_antenna_unit()
         {
             Assert.Equal(System.Enum.GetValues(typeof(AntennaAmplitudeUnit)).Length, UnitTerminations.AntennaAmpUnitTable.Count);
             Assert.Equal(Units.ParseWithoutSemantics(new[] { "GHz", "MHz", "kHz", "Hz" }), UnitTerminations.FrequencyUnits);

@@ -19,7 +19,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void ShortcutsRoundTripThroughTheTextFormat()
+        public void Shortcuts_round_trip_through_the_text_format()
         {
             var list = Shortcuts(("Data", "/home/u/data"), (null, "/tmp"), ("", "/e"));
             list.Insert(1, null);
@@ -37,7 +37,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void UnknownVersionGivesAnEmptyListAndAWarning()
+        public void Unknown_version_gives_an_empty_list_and_a_warning()
         {
             int before = MessageLogger.Instance.Entries.Count;
 
@@ -50,7 +50,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void ListEqualityIgnoresOrderAndCountsDuplicates()
+        public void List_equality_ignores_order_and_counts_duplicates()
         {
             var comparer = new PathDefinitionListComparer();
             var a = Shortcuts(("A", "/a"), ("B", "/b"), ("A", "/a"));
@@ -66,7 +66,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void ShortcutComparerComparesNameAndPath()
+        public void Shortcut_comparer_compares_name_and_path()
         {
             var comparer = new PathDefinitionComparer();
             var a = FileBrowserShortcut.CreateUserShortcut("/a", "A");

@@ -65,7 +65,7 @@ namespace Xsa.Presentation.Tests.Gestures
         }
 
         [Fact]
-        public void GesturesGoToTheElementsInOrderUntilOneHandlesThem()
+        public void Gestures_go_to_the_elements_in_order_until_one_handles_them()
         {
             var log = new List<string>();
             var controller = new Controller();
@@ -90,7 +90,7 @@ namespace Xsa.Presentation.Tests.Gestures
         }
 
         [Fact]
-        public void MapTurnsAMouseDragIntoStepsAndLimitsVerticalSteps()
+        public void Map_turns_a_mouse_drag_into_steps_and_limits_vertical_steps()
         {
             var view = new View();
             var map = (Map)view.PanelMap;
@@ -112,7 +112,7 @@ namespace Xsa.Presentation.Tests.Gestures
         }
 
         [Fact]
-        public void SideValuesBecomeARangeWithTheTopAsYMax()
+        public void Side_values_become_a_range_with_the_top_as_y_max()
         {
             var range = CoordinateConverter.CreateValueRangeFromSideValues(100, -10, 300, -30);
 
@@ -120,7 +120,7 @@ namespace Xsa.Presentation.Tests.Gestures
         }
 
         [Fact]
-        public void EventLoggerDoesNothingWhileItsRegistrySwitchIsOff()
+        public void Event_logger_does_nothing_while_its_registry_switch_is_off()
         {
             // No registry here: the switch reads as off, and no log is kept.
             TraceGestureEventLogger.Start();

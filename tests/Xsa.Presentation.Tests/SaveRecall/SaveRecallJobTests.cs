@@ -18,7 +18,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
     public class SaveRecallJobTests
     {
         [Fact]
-        public void StateSavedToAFileIsRecalledFromIt()
+        public void State_saved_to_a_file_is_recalled_from_it()
         {
             using (var host = new SaveRecallHost())
             {
@@ -38,7 +38,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void TraceSavedWithTheStateIsRecalledIntoTheChosenTrace()
+        public void Trace_saved_with_the_state_is_recalled_into_the_chosen_trace()
         {
             using (var host = new SaveRecallHost())
             {
@@ -61,7 +61,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void StateSavedToARegisterIsDatedAndRecalled()
+        public void State_saved_to_a_register_is_dated_and_recalled()
         {
             using (var host = new SaveRecallHost())
             {
@@ -84,7 +84,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void RegisterCountsFollowTheLicenceThatNamesNone()
+        public void Register_counts_follow_the_licence_that_names_none()
         {
             using (var host = new SaveRecallHost())
             {
@@ -99,7 +99,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void ScreenConfigurationSavedIsRecalled()
+        public void Screen_configuration_saved_is_recalled()
         {
             using (var host = new SaveRecallHost())
             {
@@ -117,7 +117,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void ResultsAndTracesAreExportedAndATraceImported()
+        public void Results_and_traces_are_exported_and_a_trace_imported()
         {
             using (var host = new SaveRecallHost())
             {
@@ -143,7 +143,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void AmplitudeAndMultiportCorrectionsAreSavedAndRecalled()
+        public void Amplitude_and_multiport_corrections_are_saved_and_recalled()
         {
             using (var host = new SaveRecallHost())
             {
@@ -168,7 +168,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void CorrectionGroupSavedIsRecalled()
+        public void Correction_group_saved_is_recalled()
         {
             using (var host = new SaveRecallHost())
             {
@@ -187,7 +187,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void LimitLinesAndMasksAreSavedAndRecalled()
+        public void Limit_lines_and_masks_are_saved_and_recalled()
         {
             using (var host = new SaveRecallHost())
             {
@@ -213,7 +213,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void SourceWaveformSavedAsASequenceIsRecalledAsASegment()
+        public void Source_waveform_saved_as_a_sequence_is_recalled_as_a_segment()
         {
             using (var host = new SaveRecallHost())
             {
@@ -233,7 +233,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void FileBrowserOffersPrefixNumberExtensionAndTheCurrentApplicationsFolder()
+        public void File_browser_offers_prefix_number_extension_and_the_current_applications_folder()
         {
             using (var host = new SaveRecallHost())
             {
@@ -255,7 +255,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void UserShortcutsStayInStepBetweenTheBrowserAndTheSystemData()
+        public void User_shortcuts_stay_in_step_between_the_browser_and_the_system_data()
         {
             using (var host = new SaveRecallHost())
             {
@@ -274,7 +274,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void RecallDialogOffersWhatTheInstrumentHasAndUndoesItsChanges()
+        public void Recall_dialog_offers_what_the_instrument_has_and_undoes_its_changes()
         {
             using (var host = new SaveRecallHost())
             {

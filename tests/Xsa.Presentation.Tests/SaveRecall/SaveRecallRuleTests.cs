@@ -15,7 +15,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
     public class SaveRecallRuleTests
     {
         [Fact]
-        public void ADataPageTurnsOnlyItsOwnSerializerToItsDirection()
+        public void A_data_page_turns_only_its_own_serializer_to_its_direction()
         {
             using (var host = new SaveRecallHost())
             {
@@ -29,7 +29,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void RegisterDatesFollowOnlyTheirOwnKindOfRegister()
+        public void Register_dates_follow_only_their_own_kind_of_register()
         {
             using (var host = new SaveRecallHost())
             {
@@ -45,7 +45,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void DisabledKindsOfDataAreRefusedWithAnError()
+        public void Disabled_kinds_of_data_are_refused_with_an_error()
         {
             using (var host = new SaveRecallHost())
             {
@@ -69,7 +69,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void AServiceGoneAtCommitIsReportedAndThePageCloses()
+        public void A_service_gone_at_commit_is_reported_and_the_page_closes()
         {
             using (var host = new SaveRecallHost())
             {

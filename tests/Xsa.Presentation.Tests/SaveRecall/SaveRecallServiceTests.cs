@@ -14,7 +14,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
     public class SaveRecallServiceTests
     {
         [Fact]
-        public void DataExchangeUpdatesTheSerializerOnlyWhenItSucceeds()
+        public void Data_exchange_updates_the_serializer_only_when_it_succeeds()
         {
             using (var host = new SaveRecallHost())
             {
@@ -43,7 +43,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void DataInfoTakesModePrefixNumberAndExtensionFromTheSerializer()
+        public void Data_info_takes_mode_prefix_number_and_extension_from_the_serializer()
         {
             using (var host = new SaveRecallHost())
             {
@@ -69,7 +69,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void ShortcutsAreMirroredOnceEachWay()
+        public void Shortcuts_are_mirrored_once_each_way()
         {
             using (var host = new SaveRecallHost())
             {
@@ -89,7 +89,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void AListenerThatRewritesTheShortcutsDoesNotStartASecondMirroring()
+        public void A_listener_that_rewrites_the_shortcuts_does_not_start_a_second_mirroring()
         {
             using (var host = new SaveRecallHost())
             {
@@ -108,7 +108,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         }
 
         [Fact]
-        public void EntryPointsThatShowTheOldDialogsRefuse()
+        public void Entry_points_that_show_the_old_dialogs_refuse()
         {
             using (var host = new SaveRecallHost())
             {
