@@ -21,7 +21,6 @@ namespace Agilent.SA.InstInterfaces
         public IApplication ParentApplication { get; set; }
         public IBooleanParameter IsPausing { get; private set; }
         public bool IsRunning { get; private set; }
-        public int Restarts { get; private set; }
 
         public void Resume()
         {
@@ -39,7 +38,6 @@ namespace Agilent.SA.InstInterfaces
         {
             IsPausing.Value = false;
             IsRunning = true;
-            Restarts++;
         }
     }
 }

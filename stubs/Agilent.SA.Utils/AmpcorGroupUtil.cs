@@ -1,6 +1,6 @@
 // Stand-in for the instrument's amplitude-correction group helper. At a group break the sweep pauses,
-// and the user is asked, through the instrument's prompt, whether to resume the sweep (true) or turn the
-// break off (false). Where there is no prompt, nobody can turn the break off: the sweep resumes.
+// and the user is asked, through the instrument's prompt (the host's IPromptService), whether to resume the
+// sweep (true) or turn the break off (false).
 using Agilent.SA.InstInterfaces;
 
 namespace Agilent.SA.Utils
@@ -9,8 +9,7 @@ namespace Agilent.SA.Utils
     {
         public static bool PromptBreakMessage(IDataDictionary data, string resumeText, string turnOffText)
         {
-            var prompt = InstrumentServiceProvider.GetService<IPromptService>();
-            return prompt == null || prompt.Ask("Amplitude correction group break: the sweep is paused.", resumeText, turnOffText);
+            return InstrumentServiceProvider.GetService<IPromptService>().Ask("Amplitude correction group break: the sweep is paused.", resumeText, turnOffText);
         }
     }
 }

@@ -27,7 +27,6 @@ namespace Keysight.XFramework.Controls.Keypad
         public static KeyboardDialogViewModel Instance { get; private set; }
 
         public string Text { get; set; }
-        public string ErrorMessage { get; private set; }
         public DialogButtons ModalButton { get; private set; }
 
         public static KeyboardDialogViewModel OpenCoupled(LocalStringValue target, string initialText, bool selectAll, string title,
@@ -48,8 +47,8 @@ namespace Keysight.XFramework.Controls.Keypad
 
         public void Accept()
         {
-            ErrorMessage = _validate != null ? _validate(Text) : null;
-            if (ErrorMessage != null)
+            var errorMessage = _validate != null ? _validate(Text) : null;
+            if (errorMessage != null)
                 return;
             _target.Value = Text;
             Close(DialogButtons.OK);

@@ -5,7 +5,6 @@ namespace Keysight.XFramework.Presentation
     {
         public string Name { get; set; }
         public string Path { get; set; }
-        public bool IsSystem { get; private set; }
 
         public static FileBrowserShortcut CreateUserShortcut(string path, string name)
         {
@@ -14,7 +13,7 @@ namespace Keysight.XFramework.Presentation
 
         public static FileBrowserShortcut CreateSystemShortcut(string path, string name)
         {
-            return new FileBrowserShortcut { Path = path, Name = name, IsSystem = true };
+            return new FileBrowserShortcut { Path = path, Name = name };
         }
     }
 }

@@ -15,11 +15,6 @@ namespace Keysight.XFramework.Presentation
             _tokens = tokens ?? new string[0];
         }
 
-        public IReadOnlyList<string> Tokens
-        {
-            get { return _tokens; }
-        }
-
         /// <summary>The last name of the path ("" for the empty path).</summary>
         public string LeafTokenName
         {

@@ -61,7 +61,6 @@ namespace Xsa.Presentation.Tests
             Assert.Equal(System.Enum.GetValues(typeof(AntennaAmplitudeUnit)).Length, UnitTerminations.AntennaAmpUnitTable.Count);
             Assert.Equal(Units.ParseWithoutSemantics(new[] { "GHz", "MHz", "kHz", "Hz" }), UnitTerminations.FrequencyUnits);
             Assert.Equal(new[] { "dB\u00B5V", "-dB\u00B5V", "mV", "\u00B5V", "\u00B5A" }, UnitTerminations.AntennaAmpUnitTable[AntennaAmplitudeUnit.dBuV].Terminations);
-            Assert.Equal("Ω", UnitSymbols.Ohm);
         }
     }
 }

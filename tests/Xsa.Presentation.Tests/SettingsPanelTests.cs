@@ -44,7 +44,10 @@ namespace Xsa.Presentation.Tests
             var back = PathDefinitionStringSerializer.Deserialize("7|'a'\t'b'");
 
             Assert.Empty(back);
-            Assert.Contains(MessageLogger.Instance.Entries.Skip(before), e => e.Key.Contains("Unknown serialization version 7"));
+            lock (MessageLogger.Instance.Entries)
+            {
+                Assert.Contains(MessageLogger.Instance.Entries.Skip(before), e => e.Key.Contains("Unknown serialization version 7"));
+            }
             Assert.Null(PathDefinitionStringSerializer.Deserialize(""));
             Assert.Equal(string.Empty, PathDefinitionStringSerializer.Serialize(null));
         }

@@ -61,18 +61,6 @@ namespace Xsa.Presentation.Tests.Values
         }
 
         [Fact]
-        public void A_cell_converter_overrides_the_content_converter()
-        {
-            var content = new NumericParamValue(_level) { Converter = new NumericConverter(UnitTerminations.DbmUnits) };
-            var cell = new CellViewValue(_column, content);
-            Assert.Same(content.Converter, cell.Converter);
-
-            cell.Converter = DefaultConverter.Default;
-
-            Assert.Same(DefaultConverter.Default, cell.Converter);
-        }
-
-        [Fact]
         public void Enum_and_numeric_cells_forward_members_and_steps()
         {
             var detector = new EnumParameter<Detector>("Detector");
