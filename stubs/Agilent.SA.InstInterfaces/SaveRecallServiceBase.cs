@@ -183,7 +183,7 @@ namespace Agilent.SA.InstInterfaces
         /// <summary>Recalls the parameter values of a state file kept by a measurement (a preset mask, an EVM setup).</summary>
         protected bool DoRecallCustomStateFile(string fullPath)
         {
-            return RecallFile(fullPath, reader => ReadState(reader, true));
+            return DoRecallStateFromFile(fullPath, true);
         }
 
         public DateTime GetRegisterSavedDateTime(int register, string suffix)
