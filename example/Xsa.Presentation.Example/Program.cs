@@ -35,6 +35,8 @@ namespace Xsa.Presentation.Example
                 new StringParameter("SaveRecallShortcuts", string.Empty),
                 new BooleanParameter("AmpcorLLAllowed", false),
                 new BooleanParameter("MPAdapterAmpcorLLAllowed", false),
+                new UiThemeParameter("ScreenImageTheme"),
+                new UiThemeParameter("Themes"),
             };
             system["StateRegisterNames"] = RegisterNames("StateRegisterNames");
             system["TraceRegisterNames"] = RegisterNames("TraceRegisterNames");

@@ -41,6 +41,22 @@ namespace Agilent.SA.Application.ResourceCatalog
         public static string UserViewNamesUnique { get { return "User view names must be unique"; } }
         public static string UserViewSavedAs { get { return "View saved as"; } }
 
+        // The data kinds' names, named by the EnumGuiName attributes of CorrectionType and MeasurementDataType.
+        public static string DataFile_AmplitudeCorrections { get { return "Amplitude Corrections"; } }
+        public static string DataFile_MPACorrections { get { return "MPA Corrections"; } }
+        public static string DataFile_AntennaCorrection { get { return "Antenna Correction"; } }
+        public static string DataFile_Trace { get { return "Trace"; } }
+        public static string DataFile_PeakTable { get { return "Peak Table"; } }
+        public static string DataFile_MarkerTable { get { return "Marker Table"; } }
+        public static string DataFile_Spectrogram { get { return "Spectrogram"; } }
+        public static string DataFile_Density { get { return "Density"; } }
+        public static string DataFile_MeasResult { get { return "Measurement Result"; } }
+        public static string DataFile_CaptureBuffer { get { return "Capture Buffer"; } }
+        public static string DataFile_ScanTable { get { return "Scan Table"; } }
+        public static string DataFile_SignalList { get { return "Signal List"; } }
+        public static string DataFile_DisturbanceList { get { return "Disturbance List"; } }
+        public static string DataFile_MeasReport { get { return "Measurement Report"; } }
+
         public static class Methods
         {
             public static string Auto() { return "Auto"; }

@@ -1,6 +1,6 @@
 // Stand-in for the instrument's measurement: its parameters (a data dictionary the host fills), its
-// description, the application it belongs to, and its sweep: running, paused or stopped, and how many
-// times it was started again.
+// description, the application it belongs to, and whether its sweep is paused: resuming, aborting or
+// restarting ends a pause.
 using Agilent.SA.Application;
 using Keysight.SA.Data;
 
@@ -13,31 +13,26 @@ namespace Agilent.SA.InstInterfaces
             DataDictionary = dataDictionary;
             MeasurementInfo = measurementInfo;
             IsPausing = new BooleanParameter("IsPausing", false);
-            IsRunning = true;
         }
 
         public IDataDictionary DataDictionary { get; private set; }
         public IMeasurementInfo MeasurementInfo { get; private set; }
         public IApplication ParentApplication { get; set; }
         public IBooleanParameter IsPausing { get; private set; }
-        public bool IsRunning { get; private set; }
 
         public void Resume()
         {
             IsPausing.Value = false;
-            IsRunning = true;
         }
 
         public void Abort()
         {
             IsPausing.Value = false;
-            IsRunning = false;
         }
 
         public void AbortAndRestart()
         {
             IsPausing.Value = false;
-            IsRunning = true;
         }
     }
 }

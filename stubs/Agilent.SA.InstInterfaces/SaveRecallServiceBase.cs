@@ -1,6 +1,6 @@
 // Stand-in for the framework's save/recall service. It writes and reads real files:
-// - a state file holds the current measurement's parameter values ("[State]", key=value lines); a trace save
-//   (".trace") adds the trace data chosen by the system parameter "TraceSave" ("[Trace n]", CSV rows);
+// - a state file holds the current measurement's parameter values ("[State]", key=value lines, a number in full,
+//   invariant); a trace save (".trace") adds the trace data chosen by the system parameter "TraceSave" ("[Trace n]", CSV rows);
 // - a register is such a file, "Register<n>.state" or ".trace", in the register folder;
 // - exported data is the values of the kind's data serializer as CSV;
 // - a screen configuration holds the state of every application ("[Screen <scpi name>]");
@@ -8,6 +8,7 @@
 // The folders lie under the user folder named by the setting "SaveRecallUserDirectory" (default: the user's documents).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Agilent.SA.Application;
@@ -27,14 +28,10 @@ namespace Agilent.SA.InstInterfaces
         protected IMessageService _messageService;
         protected IApplicationContainer _iac;
         protected IStateManager _ism;
-        protected ISavePresentation _savePresentation;
-        protected IRecallPresentation _recallPresentation;
         private readonly Dictionary<string, string> _lastDirectories = new Dictionary<string, string>();
 
         protected SaveRecallServiceBase(ISavePresentation savePresentation, IRecallPresentation recallPresentation)
         {
-            _savePresentation = savePresentation;
-            _recallPresentation = recallPresentation;
             _messageService = InstrumentServiceProvider.GetService<IMessageService>();
             _iac = InstrumentServiceProvider.GetService<IApplicationContainer>();
             _ism = InstrumentServiceProvider.GetService<IStateManager>();
@@ -262,7 +259,9 @@ namespace Agilent.SA.InstInterfaces
             {
                 var param = data.SafeGet<IParameter>(key);
                 if (param != null && (param.SaveRecallType & SaveRecallType.State) != 0)
-                    writer.WriteLine("{0}={1}", key, param.FormattedValue);
+                    writer.WriteLine("{0}={1}", key, param is INumericParameter
+                        ? Convert.ToDouble(param.Value, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture)
+                        : param.FormattedValue);
             }
             writer.WriteLine();
         }
@@ -274,8 +273,11 @@ namespace Agilent.SA.InstInterfaces
             {
                 var split = line.IndexOf('=');
                 var param = data.SafeGet<IParameter>(line.Substring(0, split));
-                if (param != null)
-                    param.FormattedValue = line.Substring(split + 1);
+                var text = line.Substring(split + 1);
+                if (param is INumericParameter)
+                    param.Value = double.Parse(text, CultureInfo.InvariantCulture);
+                else if (param != null)
+                    param.FormattedValue = text;
             }
         }
 

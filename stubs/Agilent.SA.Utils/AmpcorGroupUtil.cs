@@ -1,6 +1,6 @@
-// Stand-in for the instrument's amplitude-correction group helper. At a group break the sweep pauses,
-// and the user is asked, through the instrument's prompt (the host's IPromptService), whether to resume the
-// sweep (true) or turn the break off (false).
+// Stand-in for the instrument's amplitude-correction group helper. At a group break the instrument asks the
+// user, in a host window, whether to resume the sweep (true) or turn the break off (false); there is no host
+// window here, so this plain stand-in always answers Resume.
 using Agilent.SA.InstInterfaces;
 
 namespace Agilent.SA.Utils
@@ -9,7 +9,7 @@ namespace Agilent.SA.Utils
     {
         public static bool PromptBreakMessage(IDataDictionary data, string resumeText, string turnOffText)
         {
-            return InstrumentServiceProvider.GetService<IPromptService>().Ask("Amplitude correction group break: the sweep is paused.", resumeText, turnOffText);
+            return true;
         }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the instrument's enum helpers: the panel-view texts of an enum member come from its
-// PanelView attribute; the usage flags say which of them exist.
+// Stand-in for the instrument's enum helpers: the panel-view texts of an enum member are the soft-panel text
+// resources (SoftpanelResources) that its EnumGuiName attribute names; a text that is not named, or not found,
+// falls back to the default. The usage flags say which texts are named.
 using System;
 using System.Reflection;
+using Agilent.SA.Application.ResourceCatalog;
 using Agilent.SA.Types;
 
 namespace Agilent.SA.Utils
@@ -10,39 +12,39 @@ namespace Agilent.SA.Utils
     {
         public static UIUsage GetUsageFlags(Enum value)
         {
-            var view = PanelView(value);
+            var names = GuiNames(value);
             var flags = UIUsage.Normal;
-            if (view != null && view.ShortLabel != null)
+            if (names != null && names.ShortName != null)
                 flags |= UIUsage.PanelShort;
-            if (view != null && view.Note != null)
+            if (names != null && names.Note != null)
                 flags |= UIUsage.PanelNote;
-            if (view != null && view.Hint != null)
+            if (names != null && names.Hint != null)
                 flags |= UIUsage.PanelHint;
             return flags;
         }
 
         public static string GetPanelViewLongLabel(this Enum value, string defaultText)
         {
-            var view = PanelView(value);
-            return view != null && view.Label != null ? view.Label : defaultText;
+            var names = GuiNames(value);
+            return Resource(names != null ? names.GuiName : null, defaultText);
         }
 
         public static string GetPanelViewShortLabel(this Enum value, string defaultText)
         {
-            var view = PanelView(value);
-            return view != null && view.ShortLabel != null ? view.ShortLabel : defaultText;
+            var names = GuiNames(value);
+            return Resource(names != null ? names.ShortName : null, defaultText);
         }
 
         public static string GetPanelViewNote(this Enum value, string defaultText)
         {
-            var view = PanelView(value);
-            return view != null && view.Note != null ? view.Note : defaultText;
+            var names = GuiNames(value);
+            return Resource(names != null ? names.Note : null, defaultText);
         }
 
         public static string GetPanelViewHint(this Enum value, string defaultText)
         {
-            var view = PanelView(value);
-            return view != null && view.Hint != null ? view.Hint : defaultText;
+            var names = GuiNames(value);
+            return Resource(names != null ? names.Hint : null, defaultText);
         }
 
         /// <summary>The name shown in menus: the panel-view label, else the member name.</summary>
@@ -51,10 +53,16 @@ namespace Agilent.SA.Utils
             return value.GetPanelViewLongLabel(value.ToString());
         }
 
-        private static PanelViewAttribute PanelView(Enum value)
+        private static EnumGuiNameAttribute GuiNames(Enum value)
         {
             var field = value.GetType().GetField(value.ToString(), BindingFlags.Public | BindingFlags.Static);
-            return field != null ? field.GetCustomAttribute<PanelViewAttribute>() : null;
+            return field != null ? field.GetCustomAttribute<EnumGuiNameAttribute>() : null;
+        }
+
+        private static string Resource(string name, string defaultText)
+        {
+            var resource = name != null ? typeof(SoftpanelResources).GetProperty(name, BindingFlags.Public | BindingFlags.Static) : null;
+            return resource != null ? (string)resource.GetValue(null) : defaultText;
         }
     }
 }

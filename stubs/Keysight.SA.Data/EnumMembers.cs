@@ -11,11 +11,6 @@ namespace Keysight.SA.Data
     {
         private readonly OrderedDictionary _members = new OrderedDictionary();
 
-        public int Count
-        {
-            get { return _members.Count; }
-        }
-
         public EnumMemberInfo this[object enumValue]
         {
             get { return enumValue != null ? (EnumMemberInfo)_members[enumValue] : null; }

@@ -5,13 +5,10 @@ namespace Keysight.SA.Data
 {
     public class ImmediateAction
     {
-        public ImmediateAction(Delegate callback, string key = null)
+        public ImmediateAction(Delegate callback)
         {
             CallbackDelegate = callback;
-            Key = key;
         }
-
-        public string Key { get; private set; }
 
         public Delegate CallbackDelegate { get; private set; }
     }

@@ -13,7 +13,6 @@ namespace Keysight.SA.Data
         private double _min = double.MinValue;
         private double _max = double.MaxValue;
         private string _formatString;
-        private string _displayName;
 
         public NumericParameter(string key = null, double value = 0, string unit = "")
             : base(key, value)
@@ -39,8 +38,7 @@ namespace Keysight.SA.Data
 
         public string DisplayName
         {
-            get { return _displayName ?? Key; }
-            set { _displayName = value; }
+            get { return Key; }
         }
 
         public string FormatString

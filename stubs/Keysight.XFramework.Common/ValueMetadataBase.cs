@@ -1,5 +1,5 @@
-// Stand-in for the framework's view value metadata: name, label (fixed or computed), note, tool tip,
-// visible and read-only state, disabled message and style; MetadataChanged is raised when they change.
+// Stand-in for the framework's view value metadata: name, label (fixed or computed), computed note,
+// visible and read-only state and disabled message (no tool tip or style); MetadataChanged is raised when they change.
 using System;
 using System.ComponentModel;
 
@@ -9,13 +9,10 @@ namespace Keysight.XFramework.Common
     {
         private string _label;
         private Func<string> _labelFunc;
-        private string _labelNote;
         private Func<string> _labelNoteFunc;
-        private string _toolTip;
         private bool _isVisible = true;
         private bool _isReadOnly;
         private Func<string> _disabledMessageFunc;
-        private object _style;
 
         /// <summary>Takes a name (a string or null), or another value whose metadata is copied.</summary>
         protected ValueMetadataBase(object nameOrSource)
@@ -29,13 +26,10 @@ namespace Keysight.XFramework.Common
             Name = another.Name;
             _label = another._label;
             _labelFunc = another._labelFunc;
-            _labelNote = another._labelNote;
             _labelNoteFunc = another._labelNoteFunc;
-            _toolTip = another._toolTip;
             _isVisible = another._isVisible;
             _isReadOnly = another._isReadOnly;
             _disabledMessageFunc = another._disabledMessageFunc;
-            _style = another._style;
         }
 
         public string Name { get; protected set; }
@@ -54,20 +48,17 @@ namespace Keysight.XFramework.Common
 
         public string LabelNote
         {
-            get { return _labelNoteFunc != null ? _labelNoteFunc() : _labelNote; }
-            set { _labelNote = value; OnMetadataChanged(); }
+            get { return _labelNoteFunc != null ? _labelNoteFunc() : null; }
         }
 
         public Func<string> LabelNoteFunc
         {
-            get { return _labelNoteFunc; }
             set { _labelNoteFunc = value; OnMetadataChanged(); }
         }
 
         public string ToolTip
         {
-            get { return _toolTip; }
-            set { _toolTip = value; OnMetadataChanged(); }
+            get { return null; }
         }
 
         public bool IsVisible
@@ -117,8 +108,7 @@ namespace Keysight.XFramework.Common
 
         public object Style
         {
-            get { return _style; }
-            set { _style = value; OnMetadataChanged(); }
+            get { return null; }
         }
 
         public IUiServiceProvider ServiceContext { get; set; }

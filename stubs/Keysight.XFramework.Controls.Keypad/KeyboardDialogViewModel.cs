@@ -1,6 +1,6 @@
 // Stand-in for the framework's on-screen keyboard dialog. OpenCoupled opens it over a text value, showing
-// an initial text; Accept checks the text with the validation (a message keeps the dialog open and is shown),
-// writes it to the value and closes with OK; Cancel closes with Cancel. Closing calls the close action.
+// an initial text; Accept checks the text with the validation (a message keeps the dialog open), writes it
+// to the value and closes with OK; Cancel closes with Cancel. Closing calls the close action.
 // The dialog opened last stays the Instance after it closed.
 using System;
 using Keysight.XFramework.Common;

@@ -1,4 +1,5 @@
-// Stand-in for the framework's undo/redo record of an action run on a measurement.
+// Stand-in for the framework's undo/redo record of an action run on a measurement: a named record (the undo
+// manager is handed the action with it).
 using System;
 using Agilent.SA.Application;
 using Agilent.SA.InstInterfaces;
@@ -10,11 +11,6 @@ namespace Keysight.XFramework.Model.Data
         public ActionUndoRedoItem(IMeasurement measurement, string label, Func<string> labelFunc, Action action)
             : base(label, labelFunc)
         {
-            Measurement = measurement;
-            Action = action;
         }
-
-        public IMeasurement Measurement { get; private set; }
-        public Action Action { get; private set; }
     }
 }

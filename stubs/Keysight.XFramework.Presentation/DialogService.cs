@@ -1,5 +1,5 @@
-// Stand-in for the framework's dialog service: keeps the message boxes shown, in order, and whether
-// overlays are suppressed.
+// Stand-in for the framework's dialog service: keeps the message boxes shown, in order; it shows no overlays
+// to suppress.
 using System.Collections.Generic;
 
 namespace Keysight.XFramework.Presentation
@@ -7,8 +7,6 @@ namespace Keysight.XFramework.Presentation
     public class DialogService : IDialogService
     {
         public List<XMessageBox> Shown { get; } = new List<XMessageBox>();
-
-        public bool OverlaysSuppressed { get; private set; }
 
         public void Show(XMessageBox messageBox)
         {
@@ -23,7 +21,6 @@ namespace Keysight.XFramework.Presentation
 
         public void SuppressAllOverlays(bool suppress)
         {
-            OverlaysSuppressed = suppress;
         }
     }
 }

@@ -8,9 +8,6 @@ namespace Keysight.XFramework.Presentation
         public TouchPositionRoutedEventArgs(RoutedEvent routedEvent, TouchCoordinate position, IXGestureInfoHolder infoHolder)
             : base(routedEvent)
         {
-            Position = position;
         }
-
-        public TouchCoordinate Position { get; }
     }
 }

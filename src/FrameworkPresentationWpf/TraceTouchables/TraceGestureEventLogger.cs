@@ -143,6 +143,7 @@ namespace Xsa.Presentation
             }
 
             _stopwatch.Stop();
+            Debug.WriteLine(CreateOutputString());
             _eventLogs.Clear();
         }
 

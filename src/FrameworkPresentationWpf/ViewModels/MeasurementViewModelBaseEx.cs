@@ -128,6 +128,8 @@ namespace Xsa.Presentation
             _viewAdapter = new MeasurementViewAdapter(Measurement);
             var dispatcher = Dispatcher;
             _updateTimer = new DisplayTimer(Refresh, update => dispatcher.BeginInvoke(update, _timerPriority));
+            if (GetType() == typeof(MeasurementViewModelBaseEx))
+                Initialize();
         }
 
         protected override void Dispose(bool isDisposing)

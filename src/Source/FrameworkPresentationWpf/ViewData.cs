@@ -439,9 +439,9 @@ namespace Xsa.Presentation
 
         [SuppressMessage("Microsoft.Structure", "CA1023: IndexersShouldNotBeMultidimensional", Justification = "These are 2D arrays")]
         public void AddEnumValue(IParameterArray pa, int index, Type enumType,
-            Func<string> labelFunc = null, Func<string> labelNoteFunc = null)
+            Func<string> labelFunc = null, Func<string> labelNoteFunc = null, string mapKey = null)
         {
-            var val = new EnumParamValue(pa, index, enumType)
+            var val = new EnumParamValue(pa, index, enumType, mapKey)
             {
                 LabelFunc = labelFunc,
                 LabelNoteFunc = labelNoteFunc
@@ -801,7 +801,7 @@ namespace Xsa.Presentation
                 for (int i = 0; i < parameter.Size; ++i)
                 {
                     string mapKey = parameter.Key + i.ToString(CultureInfo.CurrentUICulture);
-                    AddEnumValue(parameter, i, enumType, labelFunc, labelNoteFunc);
+                    AddEnumValue(parameter, i, enumType, labelFunc, labelNoteFunc, mapKey);
                 }
             }
         }

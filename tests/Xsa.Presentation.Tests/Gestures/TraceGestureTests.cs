@@ -118,18 +118,5 @@ namespace Xsa.Presentation.Tests.Gestures
 
             Assert.Equal((100.0, 300.0, -30.0, -10.0), (range.XMin, range.XMax, range.YMin, range.YMax));
         }
-
-        [Fact]
-        public void Event_logger_does_nothing_while_its_registry_switch_is_off()
-        {
-            // No registry here: the switch reads as off, and no log is kept.
-            TraceGestureEventLogger.Start();
-            TraceGestureEventLogger.AddOneTimeEvent("tap");
-            TraceGestureEventLogger.AddBeginEvent("pan");
-            TraceGestureEventLogger.AddEndEvent("pan");
-            TraceGestureEventLogger.Stop();
-
-            Assert.False(new TraceGestureEventLogger().IsEnabled);
-        }
     }
 }

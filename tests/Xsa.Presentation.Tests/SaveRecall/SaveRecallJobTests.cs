@@ -22,7 +22,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
         {
             using (var host = new SaveRecallHost())
             {
-                host.CenterFrequency.Value = 2.5e9;
+                host.CenterFrequency.Value = 1234567890.0;
                 var save = host.Open(dialog => new SaveStateViewModel(host.ViewData, dialog, new Locator("Save", "State"), host.Context));
                 SaveRecallHost.Browse(save, "SaveStateSaveToFile").Commit("bench");
                 host.CenterFrequency.Value = 1e9;
@@ -30,7 +30,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
                 var file = Path.Combine(host.Service.GetStateDefaultDirectory(null), "bench.state");
                 SaveRecallHost.Browse(recall, "RecallStateRecallFromFile").Commit(file);
 
-                Assert.Equal(2.5e9, host.CenterFrequency.Value);
+                Assert.Equal(1234567890.0, host.CenterFrequency.Value);
                 Assert.Equal(file, host.Application.LastStatePath);
                 Assert.False(save.GetAncestor<DialogViewModel>().IsActive);
                 Assert.False(recall.GetAncestor<DialogViewModel>().IsActive);
@@ -156,6 +156,7 @@ namespace Xsa.Presentation.Tests.SaveRecall
                 var save = host.Open(dialog => new SaveAmpCorViewModel(host.ViewData, dialog, new Locator("Save", "Correction"), host.Context));
                 SaveRecallHost.Browse(save, "CorrectionsFileActionSetting").Commit("ampcor3");
                 save.GetAncestor<DialogViewModel>().Activate();
+                Assert.Equal("Amplitude Corrections", save.Values["AvailableDataTypes"].ValueAsString);
                 SaveRecallHost.Choose(save, "AvailableDataTypes", CorrectionType.MpaCorrections);
                 SaveRecallHost.Browse(save, "CorrectionsFileActionSetting").Commit("mpa12");
                 host.AmpcorSelected.Value = 5;

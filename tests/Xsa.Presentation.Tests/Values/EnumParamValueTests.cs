@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Agilent.SA.Types;
-using Agilent.SA.Utils;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Xsa.Presentation.Tests.Support;
@@ -10,11 +9,12 @@ using Xunit;
 
 namespace Xsa.Presentation.Tests.Values
 {
+    // The texts are the soft-panel resources that EnumGuiName names; a name that is no resource gives the member name.
     public enum Detector
     {
-        [PanelView("Peak", ShortLabel = "Pk", Note = "Highest sample", Hint = "Shows the largest sample")]
+        [EnumGuiName("DataFile_PeakTable", "DataFile_Trace", "DataFile_MarkerTable", "NoData")]
         Peak,
-        [PanelView("Average")]
+        [EnumGuiName("NoSuchText", null, null, null)]
         Average,
         Sample
     }
@@ -38,7 +38,7 @@ namespace Xsa.Presentation.Tests.Values
 
             Assert.Equal(new object[] { Detector.Peak, Detector.Average, Detector.Sample }, value.Values.Select(m => m.Value));
             Assert.Equal(new[] { true, false, true }, value.Values.Select(m => m.IsEnabled));
-            Assert.Equal("Peak", value.ValueAsString);
+            Assert.Equal("Peak Table", value.ValueAsString);
             value.ValueAsString = "Sample";
             Assert.Equal(Detector.Sample, _detector.Value);
             Assert.Equal(typeof(Detector), value.Type);
@@ -58,7 +58,7 @@ namespace Xsa.Presentation.Tests.Values
                 SetFunction = (p, v) => p.Value = v == Detector.Peak
             };
             Assert.Equal(3, transformed.Values.Count());
-            Assert.Equal("Peak", transformed.ValueAsString);
+            Assert.Equal("Peak Table", transformed.ValueAsString);
             transformed.Value = Detector.Sample;
             Assert.False((bool)coupled.Value);
             Assert.Equal("Sample", transformed.ValueAsString);
@@ -98,12 +98,12 @@ namespace Xsa.Presentation.Tests.Values
         }
 
         [Theory]
-        [InlineData(ValueConverterFormatFlag.Normal, "Peak")]
-        [InlineData(ValueConverterFormatFlag.Brief, "Pk")]
-        [InlineData(ValueConverterFormatFlag.Extended, "Highest sample")]
-        [InlineData(UIUsage.HoverHint, "Shows the largest sample")]
-        [InlineData(UIUsage.MenuHeader, "Pk")]
-        [InlineData(UIUsage.RadioButtonLabel, "Peak")]
+        [InlineData(ValueConverterFormatFlag.Normal, "Peak Table")]
+        [InlineData(ValueConverterFormatFlag.Brief, "Trace")]
+        [InlineData(ValueConverterFormatFlag.Extended, "Marker Table")]
+        [InlineData(UIUsage.HoverHint, "No data")]
+        [InlineData(UIUsage.MenuHeader, "Trace")]
+        [InlineData(UIUsage.RadioButtonLabel, "Peak Table")]
         public void The_text_of_a_member_depends_on_its_use(object use, string text)
         {
             var value = new EnumParamValue(_detector);
@@ -126,7 +126,7 @@ namespace Xsa.Presentation.Tests.Values
             Assert.False(new LabelProvider("X").IsLabelEqual("", null));
             Assert.True(new LabelProvider(() => "Long", null, () => "Short").IsLabelEqual("Short", null));
             Assert.True(new LabelProvider(e => "Is " + e).IsLabelEqual("Is Sample", Detector.Sample));
-            Assert.True(new EnumLabelProvider(Detector.Peak).IsLabelEqual("Pk", null));
+            Assert.True(new EnumLabelProvider(Detector.Peak).IsLabelEqual("Trace", null));
             Assert.True(new EnumLabelProvider(Detector.Sample, () => "Smp").IsLabelEqual("Sample", null));
             Assert.False(new EnumLabelProvider(Detector.Sample).IsLabelEqual("Peak", null));
         }

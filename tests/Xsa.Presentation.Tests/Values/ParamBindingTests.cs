@@ -5,6 +5,7 @@ using Agilent.SA.SystemInternal;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
+using Keysight.XFramework.Presentation;
 using Xsa.Presentation.Tests.Support;
 using Xunit;
 

@@ -2,6 +2,7 @@ using System.Collections.Specialized;
 using Keysight.Ccl.Api.UI;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
+using Keysight.XFramework.Presentation;
 using Xsa.Presentation.Tests.Support;
 using Xunit;
 

@@ -131,7 +131,7 @@ namespace Xsa.Presentation.Tests.Values
             Assert.Equal("Man", auto.Converter.ConvertToString(false));
 
             var nodes = ValueUtils.GenCascadingListNodes(Detector.Peak, Detector.Sample).ToList();
-            Assert.Equal(new[] { "Peak", "Sample" }, nodes.Select(n => n.LabelFunc()));
+            Assert.Equal(new[] { "Peak Table", "Sample" }, nodes.Select(n => n.LabelFunc()));
             var root = nodes[0].AddEnumNodes(Detector.Average);
             Assert.Equal(new object[] { Detector.Average }, root.Children.Select(n => n.Value));
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Agilent.SA.InstInterfaces;
+using Agilent.SA.Types;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Xsa.Presentation.Tests.Support;
@@ -140,6 +141,19 @@ namespace Xsa.Presentation.Tests.ViewModels
             _center.Value = 3e9;
 
             Assert.Equal(attached + 1, probe.Changed);
+        }
+
+        [Fact]
+        public void An_enum_array_gives_one_value_per_element()
+        {
+            var domains = new EnumParameterArray("Trace Domain", new[] { new EnumParameter<EnumFreqTime>("D0"), new EnumParameter<EnumFreqTime>("D1") });
+            domains[0].Value = EnumFreqTime.Time;
+            var data = new FrequencyData(_meas, ValuesInfo.Empty, _context);
+
+            data.AddEnumArrayValues(_inst.Data, _inst.Add("Trace Domain", domains).Key, typeof(EnumFreqTime));
+
+            Assert.Equal(EnumFreqTime.Time, data["Trace Domain0"].Value);
+            Assert.Equal(EnumFreqTime.Freq, data["Trace Domain1"].Value);
         }
 
         [Fact]

@@ -1,9 +1,8 @@
+// Stand-in for the framework's table row: it holds its index, and tells when the index moves.
 using System;
-using Keysight.XFramework.Presentation;
 
-namespace Xsa.Presentation.Tests.Support
+namespace Keysight.XFramework.Presentation
 {
-    /// <summary>A table row whose index the test moves.</summary>
     public class TableRow : ITableRow
     {
         private int _rowIndex;

@@ -1,8 +1,6 @@
-using Agilent.SA.InstInterfaces;
-
-namespace Xsa.Presentation.Tests.Support
+// Stand-in for the instrument's two-dimensional index: which list of a list array, and which element of it.
+namespace Agilent.SA.InstInterfaces
 {
-    /// <summary>Which list of a list array, and which element of it.</summary>
     public class TwoDimIndex : ITwoDimIndex
     {
         public TwoDimIndex(int primary, int secondary)
