@@ -52,8 +52,8 @@ namespace Xsa.Presentation
         private void TimerTick(object sender, EventArgs e)
         {
             _timer.Stop();
-            RunAction();
             _timerRunning = false;
+            RunAction();
         }
 
         private void RunImpl()

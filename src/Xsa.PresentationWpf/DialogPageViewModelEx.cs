@@ -233,6 +233,7 @@ namespace Xsa.Presentation
             AddValue(new NumericParamValue(pa, index, mapKey, true)
             {
                 LabelFunc = labelFunc,
+                LabelNoteFunc = labelNotesFunc,
                 Units = units
             });
         }

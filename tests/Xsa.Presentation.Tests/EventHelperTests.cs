@@ -35,7 +35,7 @@ namespace Xsa.Presentation.Tests
         }
 
         [Fact]
-        public void Add_range_raises_one_event_and_editing_holds_events()
+        public void Add_range_raises_one_reset_and_editing_holds_events()
         {
             var collection = new ObservableCollectionEx<int>();
             var events = new List<NotifyCollectionChangedEventArgs>();
@@ -43,8 +43,8 @@ namespace Xsa.Presentation.Tests
 
             collection.AddRange(new[] { 1, 2, 3 });
             Assert.Single(events);
-            Assert.Equal(NotifyCollectionChangedAction.Add, events[0].Action);
-            Assert.Equal(3, events[0].NewItems.Count);
+            Assert.Equal(NotifyCollectionChangedAction.Reset, events[0].Action);
+            Assert.Equal(new[] { 1, 2, 3 }, collection);
 
             collection.BeginEdit();
             collection.Add(4);

@@ -111,7 +111,7 @@ namespace Xsa.Presentation
 			var oldValue = Value;
 			var maxChange = Math.Abs( oldValue ) * .01;
 			maxChange = Math.Pow( 10, Math.Round( Math.Log10( maxChange ) + .5 ) );
-			var minChange = Math.Pow( 10, this.Range != null ? ( double )( -Range.Decimals ) : 1.0 );
+			var minChange = Math.Pow( 10, this.Range != null ? ( double )( -Range.Decimals ) : 0.0 );
 			if ( maxChange < minChange )
 				maxChange = minChange;
 			maxChange = maxChange * Math.Sign( maxChange );

@@ -26,6 +26,11 @@ namespace Xsa.Presentation
 
         public void SetSize(double topResultSize, double bottomResultSize)
         {
+            if (IsDirty.Value)
+            {
+                return;
+            }
+
             ResizeChildren(new GridLength(topResultSize),
                 new GridLength(bottomResultSize));
         }

@@ -375,7 +375,7 @@ namespace Xsa.Presentation
             {
                 
                 string fileName = ((IMeasurement)Measurement).ParentApplication.Name + "." + Measurement.MeasurementInfo.Name + UserViewExt;
-                fs = new FileStream(Path.Combine(dirPath, fileName), FileMode.OpenOrCreate, FileAccess.Write);
+                fs = new FileStream(Path.Combine(dirPath, fileName), FileMode.Create, FileAccess.Write);
                 BinaryFormatter serializer = new BinaryFormatter();
                 serializer.Serialize(fs, content);
             }
@@ -425,8 +425,14 @@ namespace Xsa.Presentation
                     var users = hash[UserResultsSets] as string;
                     var xml = XElement.Parse(users);
                     _recallUserViewState = true;
-                    DeserializeUserDefinedResultSets(xml, vm => Type.GetType(vm));
-                    _recallUserViewState = false;
+                    try
+                    {
+                        DeserializeUserDefinedResultSets(xml, vm => Type.GetType(vm));
+                    }
+                    finally
+                    {
+                        _recallUserViewState = false;
+                    }
 
                     bool bFound = false;
                     foreach (ResultSetViewModelEx resultsview in this.ResultViews.Values)
@@ -833,6 +839,10 @@ namespace Xsa.Presentation
             resultSet.Name.Value = resultName;
             var newViewInfo = new ViewInfo(resultName, resultName, true, null);
             newViewInfo.IsUserGen = true;
+            foreach (var result in viewInfo.Results)
+            {
+                newViewInfo.AddResult(result);
+            }
             Measurement.MeasurementInfo.AddUserViewInfo(newViewInfo);
             ResultViews.Remove(resultSet.ResultSetName);
             ResultViews.Add(resultName, resultSet);
@@ -1249,7 +1259,7 @@ namespace Xsa.Presentation
                 if (ShowGraphAnnotations != null)
                     ShowGraphAnnotations.Value = _traceAnnotations;
                 if (ShowNumericField != null)
-                    ShowNumericField.Value = _screenAnnotations;
+                    ShowNumericField.Value = _activeFunction;
             }
         }
 

@@ -105,8 +105,8 @@ namespace Xsa.Presentation
                 owners = newDeps;
                 if (owners.Contains(owner))
                     break;
-                owners.Add(owner);
-                newDeps = Volatile.Read(ref _owners);
+                var newOwners = new List<TValue>(owners) { owner };
+                newDeps = Interlocked.CompareExchange(ref _owners, newOwners, owners);
             }
             while (newDeps != owners);
         }

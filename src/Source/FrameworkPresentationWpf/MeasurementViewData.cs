@@ -214,7 +214,7 @@ namespace Xsa.Presentation
             TValue result = null;
             try
             {
-                result = (TValue)val.Clone();
+                result = (TValue)val?.Clone();
             }
             catch (InvalidCastException ice)
             {

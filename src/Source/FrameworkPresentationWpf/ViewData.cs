@@ -189,7 +189,7 @@ namespace Xsa.Presentation
             T result = null;
             try
             {
-                result = (T)val.Clone();
+                result = (T)val?.Clone();
             }
             catch (InvalidCastException ice)
             {
@@ -287,7 +287,7 @@ namespace Xsa.Presentation
             var val = this[name];
             if (val != null)
             {
-                ParamValue paramValue = (ParamValue)val;
+                ParamValue paramValue = val as ParamValue;
                 if (paramValue != null && paramValue.Parameter != null)
                 {
                     try
@@ -489,9 +489,9 @@ namespace Xsa.Presentation
                             (enumParm as IDataObject).Value = enumValue;
                         });
 
-                        if (undo != null)
+                        if (undo != null && undoable)
                         {
-                            undo.TransactChange(new ActionUndoRedoItem(Measurement as Agilent.SA.Application.IMeasurement, labelFunc(),
+                            undo.TransactChange(new ActionUndoRedoItem(Measurement as Agilent.SA.Application.IMeasurement, labelFunc?.Invoke(),
                                 labelFunc, changingAction), changingAction);
                         }
                         else
@@ -501,9 +501,9 @@ namespace Xsa.Presentation
 
                         if (furtherAction != null)
                         {
-                            if (undo != null)
+                            if (undo != null && undoable)
                             {
-                                undo.TransactChange(new ActionUndoRedoItem(Measurement as Agilent.SA.Application.IMeasurement, labelFunc(), labelFunc, furtherAction), furtherAction);
+                                undo.TransactChange(new ActionUndoRedoItem(Measurement as Agilent.SA.Application.IMeasurement, labelFunc?.Invoke(), labelFunc, furtherAction), furtherAction);
                             }
                             else
                             {

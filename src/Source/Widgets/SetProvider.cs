@@ -155,6 +155,13 @@ namespace Xsa.Presentation
             }
         }
 
+        protected override void UnSubscribe()
+        {
+            base.UnSubscribe();
+            if (_listParam != null)
+                _listParam.ValueChanged -= ListParamChanged;
+        }
+
         protected override void ValueChangedHandler(object sender, EventArgs e)
         {
             ListProviderUtil.SyncToListParam(Parameter, _listParam, ActiveIndex);

@@ -122,7 +122,8 @@ namespace Xsa.Presentation
                 var resultIfInvokeFail = SaveRecallDialogResult.Cancel;
                 var op = Dispatcher.BeginInvoke(new Func<string, SaveRecallDialogResult>(s => ShowDialog(msg)), msg);
                 op.Wait();
-                resultIfInvokeFail = (SaveRecallDialogResult)op.Result;
+                if (op.Result != null)
+                    resultIfInvokeFail = (SaveRecallDialogResult)op.Result;
                 return resultIfInvokeFail;
             }
 
@@ -196,7 +197,8 @@ namespace Xsa.Presentation
                 var resultIfInvokeFail = SaveRecallDialogResult.Cancel;
                 var op = Dispatcher.BeginInvoke(new Func<string, SaveRecallDialogResult>(s => ShowDialog(msg)), msg);
                 op.Wait();
-                resultIfInvokeFail = (SaveRecallDialogResult)op.Result;
+                if (op.Result != null)
+                    resultIfInvokeFail = (SaveRecallDialogResult)op.Result;
                 return resultIfInvokeFail;
             }
 
@@ -656,7 +658,8 @@ namespace Xsa.Presentation
             if (dataService != null)
             {
                 _saveRecallShortcuts = dataService.DataDictionary.SafeGet<IStringParameter>("SaveRecallShortcuts");
-                _saveRecallShortcuts.AfterValueChanged += SaveRecallShortcuts_AfterValueChanged;
+                if (_saveRecallShortcuts != null)
+                    _saveRecallShortcuts.AfterValueChanged += SaveRecallShortcuts_AfterValueChanged;
             }
 
             if (_serviceContext != null)

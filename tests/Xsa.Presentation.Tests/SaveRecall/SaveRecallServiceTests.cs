@@ -85,6 +85,10 @@ namespace Xsa.Presentation.Tests.SaveRecall
                 Assert.Equal(("A", "/x"), (mirrored.Single().Name, mirrored.Single().Path));
                 Assert.Equal(2, changes);
                 Assert.Equal(PathDefinitionStringSerializer.Serialize(paths), host.Shortcuts.Value);
+
+                host.Instrument.SystemData.Remove("SaveRecallShortcuts");
+                using (new SaveRecallServiceWpf(host.Context))
+                    host.Settings.SetSetting("UserPaths", paths);
             }
         }
 

@@ -68,6 +68,10 @@ namespace Xsa.Presentation.Tests.Values
             level.StepRight();
             level.StepDown();
             Assert.Equal(0.49, level.Value, 9);
+
+            var free = new LocalDoubleValueEx("Free");
+            free.StepUp();
+            Assert.Equal(1.0, free.Value);
         }
 
         [Fact]

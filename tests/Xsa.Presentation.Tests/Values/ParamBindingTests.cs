@@ -259,7 +259,7 @@ namespace Xsa.Presentation.Tests.Values
         [Fact]
         public void A_list_element_set_takes_its_element_and_tolerates_a_missing_list()
         {
-            _inst.Add("Freqs", new ListParameter("Freqs", new ListValue(new[] { 1.0, 2.0 })));
+            var list = _inst.Add("Freqs", new ListParameter("Freqs", new ListValue(new[] { 1.0, 2.0 })));
             var data = new UiDataProvider<IDataDictionary>(_inst.Data);
 
             var value = new ListElementNumericParamValue(data, "Freqs", 1, new NumericParameter("Shadow"));
@@ -267,6 +267,10 @@ namespace Xsa.Presentation.Tests.Values
 
             Assert.Equal(2.0, value.Value);
             Assert.Equal(5.0, missing.Value);
+            ((IViewValueLifecycleNotifications)value).Attach();
+            ((IViewValueLifecycleNotifications)value).Detach();
+            list.Value = new ListValue(new[] { 1.0, 7.0 });
+            Assert.Equal(2.0, value.Value);
         }
 
         public enum Mode { A, B, C }

@@ -157,6 +157,20 @@ namespace Xsa.Presentation.Tests.ViewModels
         }
 
         [Fact]
+        public void An_enum_action_without_a_label_sets_its_member_undoably()
+        {
+            var domain = _inst.Add("Domain", new EnumParameter<EnumFreqTime>("Domain"));
+            var data = new ViewData(_meas, ValuesInfo.Empty, _context);
+
+            data.AddEnumActionValue(domain, "Time", typeof(EnumFreqTime), EnumFreqTime.Time);
+            ((IActionViewValue)data["Time"]).Invoke();
+
+            Assert.Equal(EnumFreqTime.Time, domain.Value);
+            _inst.UndoRedo.Undo();
+            Assert.Equal(EnumFreqTime.Freq, domain.Value);
+        }
+
+        [Fact]
         public void An_action_is_added_under_its_key_whether_or_not_the_key_map_names_it()
         {
             int preset = 0, restart = 0;

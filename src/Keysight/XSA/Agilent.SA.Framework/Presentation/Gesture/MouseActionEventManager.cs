@@ -110,6 +110,11 @@ namespace Xsa.Presentation
 
         private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            if (_isLeftButtonPressed == false)
+            {
+                return;
+            }
+
             _isLeftButtonPressed = false;
             EventSource.ReleaseMouseCapture();
 
