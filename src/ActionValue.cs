@@ -172,8 +172,8 @@ namespace Xsa.Presentation
 
         void IViewValueLifecycleNotifications.Detach()
         {
-            var newValue = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
-            if (newValue == 1)
+            var previousCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
+            if (previousCount == 1)
             {
                 Detach();
             }

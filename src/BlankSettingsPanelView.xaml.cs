@@ -1,15 +1,14 @@
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Agilent.SA.InstInterfaces;
-using Xsa.Presentation;
 namespace Xsa.Presentation
 {
     [View(typeof(BlankSettingsPanelView))]
     class BlankSettingsPanelViewModel : SettingsPanelViewModelEx
     {
         #region Constructor(s)
-        public BlankSettingsPanelViewModel(IMeasurementEx meas, IViewModel parent, Locator viewLocator, ServiceContext servicecontext)
-            : base(meas, parent, viewLocator, servicecontext)
+        public BlankSettingsPanelViewModel(IMeasurementEx meas, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
+            : base(meas, parent, viewLocator, serviceContext)
         {
             this.Initialize();
         }

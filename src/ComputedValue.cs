@@ -170,7 +170,7 @@ namespace Xsa.Presentation
 		{
 			if (Interlocked.Increment(ref _refCount) == 1)
 			{
-				_dependentParameters.Attach(DependentValueChanged, this as IUiDispatchService);
+				_dependentParameters.Attach(DependentValueChanged, this);
 				if (_modifier != null)
 				{
 					_modifier.Attach(this);
@@ -185,8 +185,8 @@ namespace Xsa.Presentation
 		/// </summary>
 		public void Detach()
 		{
-			int newRef = UIHelper.BoundedInterlockedDerement(ref _refCount, 0);
-			if (newRef == 1)
+			int previousRefCount = UIHelper.BoundedInterlockedDerement(ref _refCount, 0);
+			if (previousRefCount == 1)
 			{
 				_dependentParameters.Detach(DependentValueChanged);
 				if (_modifier != null)
@@ -213,10 +213,10 @@ namespace Xsa.Presentation
 		{
 			this.ConditionalInvoke(() =>
 			{
-				var _paramChanged = Changed;
-				if (_paramChanged != null)
+				var changed = Changed;
+				if (changed != null)
 				{
-					_paramChanged.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
+					changed.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
 				}
 			});
 		}

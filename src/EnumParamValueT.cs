@@ -13,13 +13,13 @@ namespace Xsa.Presentation
 		{
 		}
 
-		public EnumParamValue( IEnumParameter parameter, string key )
-			: base( parameter, null, key )
+		public EnumParamValue( IEnumParameter parameter, string mapKey )
+			: base( parameter, null, mapKey )
 		{
 		}
 
-		public EnumParamValue( IEnumParameter parameter, IEnumerable<KeyValuePair<object, LabelProvider>> labels, string key )
-			: base( parameter, labels, key )
+		public EnumParamValue( IEnumParameter parameter, IEnumerable<KeyValuePair<object, LabelProvider>> labels, string mapKey )
+			: base( parameter, labels, mapKey )
 		{
 		}
 

@@ -47,8 +47,8 @@ namespace Xsa.Presentation
         protected override void Detach()
         {
             base.Detach();
-            int i = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
-            if (i == 1)
+            int previousAttachCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
+            if (previousAttachCount == 1)
             {
                 if (_modifier != null)
                 {

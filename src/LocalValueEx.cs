@@ -36,8 +36,8 @@ namespace Xsa.Presentation
 		protected override void Detach()
 		{
 			base.Detach();
-			int newAttachCount = UIHelper.BoundedInterlockedDerement( ref _attachCount, 0 );
-			if ( newAttachCount == 1 )
+			int previousAttachCount = UIHelper.BoundedInterlockedDerement( ref _attachCount, 0 );
+			if ( previousAttachCount == 1 )
 				if ( _modifier != null )
 					_modifier.Detach();
 		}

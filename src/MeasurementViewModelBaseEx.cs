@@ -77,7 +77,7 @@ namespace Xsa.Presentation
         private IBooleanParameter _screenAnnotsVisibleParam;
         private IBooleanParameter _freqAnnotsVisibleParam;
         private IBooleanParameter _systemAnnotsVisibleParam;
-        private IBooleanParameter _isAmpcorGroupBreak;
+        private IBooleanParameter _ampcorGroupBreakParam;
         private bool _allAnnotations;
         protected bool _screenAnnotations;
         protected bool _traceAnnotations;
@@ -158,10 +158,10 @@ namespace Xsa.Presentation
 
             base.Initialize();
 
-            var sauserMenuManager = new SaUserMenuManager(ServiceContext);
+            var saUserMenuManager = new SaUserMenuManager(ServiceContext);
 
-            this.ServiceContext.Add<UserMenuManager>(sauserMenuManager);
-            this.ServiceContext.Add<IUserMenuService>(sauserMenuManager);
+            this.ServiceContext.Add<UserMenuManager>(saUserMenuManager);
+            this.ServiceContext.Add<IUserMenuService>(saUserMenuManager);
             _activeViewNameParam = Data.SafeGet<IStringParameter>(ViewActiveResultName);
             AddValue(new DependencyValue(Data, ViewActiveResultName, true, _activeViewNameParam));
 
@@ -223,8 +223,8 @@ namespace Xsa.Presentation
             {
                 ChangedAction = OnToggleSystemVisibility
             });
-            _isAmpcorGroupBreak = Data.SafeGet<IBooleanParameter>("IsAmpcorGroupBreak");
-            AddValue(new DependencyValue(Data, "AmpcorGroupBreak", _isAmpcorGroupBreak)
+            _ampcorGroupBreakParam = Data.SafeGet<IBooleanParameter>("IsAmpcorGroupBreak");
+            AddValue(new DependencyValue(Data, "AmpcorGroupBreak", _ampcorGroupBreakParam)
             {
                 ChangedAction = OnIsAmpcorGroupBreakChanged
             });
@@ -319,18 +319,18 @@ namespace Xsa.Presentation
             {
                 if (vInfo.IsUserGen)
                 {
-                    Hashtable resHash = new Hashtable();
-                    resHash.Add(ViewName, vInfo.Name);
-                    resHash.Add(ViewLabel, vInfo.Label);
+                    Hashtable viewEntry = new Hashtable();
+                    viewEntry.Add(ViewName, vInfo.Name);
+                    viewEntry.Add(ViewLabel, vInfo.Label);
                     var resultCol = vInfo.Results;
                     foreach (IResultInfo resinfo in resultCol)
                     {
-                        Hashtable rstrHash = new Hashtable();
-                        rstrHash.Add(ResultName, resinfo.Name);
-                        rstrHash.Add(ResultLabel, resinfo.Label);
-                        resHash.Add(resinfo.Name, rstrHash);
+                        Hashtable resultEntry = new Hashtable();
+                        resultEntry.Add(ResultName, resinfo.Name);
+                        resultEntry.Add(ResultLabel, resinfo.Label);
+                        viewEntry.Add(resinfo.Name, resultEntry);
                     }
-                    viewHash.Add(vInfo.Name, resHash);
+                    viewHash.Add(vInfo.Name, viewEntry);
                 }
             }
 
@@ -435,9 +435,9 @@ namespace Xsa.Presentation
                     }
 
                     bool bFound = false;
-                    foreach (ResultSetViewModelEx resultsview in this.ResultViews.Values)
+                    foreach (ResultSetViewModelEx resultSet in this.ResultViews.Values)
                     {
-                        foreach (ResultViewModel result in resultsview.Results)
+                        foreach (ResultViewModel result in resultSet.Results)
                         {
                             if (result.ResultNumber != -1)
                             {
@@ -479,34 +479,34 @@ namespace Xsa.Presentation
                                         IsUserGen = true
                                     };
 
-                                    IDictionaryEnumerator rEnumer = viewInfo.GetEnumerator();
-                                    while (rEnumer.MoveNext())
+                                    IDictionaryEnumerator resultEnumerator = viewInfo.GetEnumerator();
+                                    while (resultEnumerator.MoveNext())
                                     {
-                                        Hashtable rInfo = rEnumer.Value as Hashtable;
-                                        if (rInfo != null)
+                                        Hashtable resultEntry = resultEnumerator.Value as Hashtable;
+                                        if (resultEntry != null)
                                         {
                                             resultName = string.Empty;
                                             resultLabel = string.Empty;
-                                            if (rInfo.ContainsKey(ResultName))
+                                            if (resultEntry.ContainsKey(ResultName))
                                             {
-                                                resultName = rInfo[ResultName] as string;
+                                                resultName = resultEntry[ResultName] as string;
                                             }
-                                            if (rInfo.ContainsKey(ResultLabel))
+                                            if (resultEntry.ContainsKey(ResultLabel))
                                             {
-                                                resultLabel = rInfo[ResultLabel] as string;
+                                                resultLabel = resultEntry[ResultLabel] as string;
                                             }
                                             if (!string.IsNullOrEmpty(resultName) && !string.IsNullOrEmpty(resultLabel))
                                             {
                                                 int resultNumber = -1;
                                                 var viewInfos = Measurement.MeasurementInfo.ViewInfos;
-                                                foreach (IViewInfo vvInfo in viewInfos)
+                                                foreach (IViewInfo measViewInfo in viewInfos)
                                                 {
-                                                    var results = vvInfo.Results;
-                                                    foreach (IResultInfo rvv in results)
+                                                    var results = measViewInfo.Results;
+                                                    foreach (IResultInfo measResult in results)
                                                     {
-                                                        if (rvv.Name == resultName)
+                                                        if (measResult.Name == resultName)
                                                         {
-                                                            resultNumber = rvv.Number;
+                                                            resultNumber = measResult.Number;
                                                             break;
                                                         }
                                                     }
@@ -714,23 +714,23 @@ namespace Xsa.Presentation
             }
 
             ResetZoom();
-            var resultview = ResultViews[viewName];
+            var resultSet = ResultViews[viewName];
             SetActiveResultView(viewName, false);
-            NavigationService.SelectMainPanel(resultview, true);
+            NavigationService.SelectMainPanel(resultSet, true);
             var selWin = _viewAdapter.SelectedWindow;
-            var resultviews = ((ResultSetViewModel)resultview).Results.ToList();
+            var results = ((ResultSetViewModel)resultSet).Results.ToList();
 
-            var resultsview = resultviews.Cast<ResultViewModelEx>().FirstOrDefault(n => n.ResultNumber == selWin);
-            if (resultsview != null)
+            var selectedResult = results.Cast<ResultViewModelEx>().FirstOrDefault(n => n.ResultNumber == selWin);
+            if (selectedResult != null)
             {
-                NavigationService.SelectedResult = resultsview;
-                if (selWin != resultsview.ResultNumber)
-                    _viewAdapter.SelectedWindow = resultsview.ResultNumber;
+                NavigationService.SelectedResult = selectedResult;
+                if (selWin != selectedResult.ResultNumber)
+                    _viewAdapter.SelectedWindow = selectedResult.ResultNumber;
             }
             else 
             {
-                if (resultviews.Count >= selWin)
-                    NavigationService.SelectedResult = resultviews[selWin - 1];
+                if (results.Count >= selWin)
+                    NavigationService.SelectedResult = results[selWin - 1];
             }
 
             ResetZoom();
@@ -1005,7 +1005,7 @@ namespace Xsa.Presentation
 
         public override void FrontPanelKeyPress(FrontPanelKeyPressEventArgs args)
         {
-            var dd = InstrumentServiceProvider.GetService<IUndoRedoManager>();
+            var undoRedoManager = InstrumentServiceProvider.GetService<IUndoRedoManager>();
             base.FrontPanelKeyPress(args);
             var key = Fphandler.TransformKey(args.Key);
             args.Handled = true;
@@ -1032,9 +1032,9 @@ namespace Xsa.Presentation
                             if (MarkerHardkeyPressed != null)
                                 MarkerHardkeyPressed();
                         };
-                        if (dd != null)
+                        if (undoRedoManager != null)
                         {
-                            dd.TransactChange(Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.Marker, changeAction);
+                            undoRedoManager.TransactChange(Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.Marker, changeAction);
                         }
                         else
                             changeAction();
@@ -1059,9 +1059,9 @@ namespace Xsa.Presentation
                             var param = Data.SafeGet<IBooleanParameter>("Continuous Mode");
                             param.Value = !param.Value;
                         };
-                        if (dd != null)
+                        if (undoRedoManager != null)
                         {
-                            dd.TransactChange(Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.SweepMeasure, changeAction);
+                            undoRedoManager.TransactChange(Agilent.SA.Application.ResourceCatalog.SoftpanelResources.Methods.SweepMeasure, changeAction);
                         }
                         else
                             changeAction();
@@ -1483,9 +1483,9 @@ namespace Xsa.Presentation
 
         private void OnToggleWindowState()
         {
-            var winStateparam = Data.SafeGet<IEnumParameter>("WindowState");
-            var state = (Agilent.SA.Types.WindowState) winStateparam.Value;
-            Action updateAcion = () =>
+            var windowStateParam = Data.SafeGet<IEnumParameter>("WindowState");
+            var state = (Agilent.SA.Types.WindowState) windowStateParam.Value;
+            Action updateAction = () =>
             {
                 var navservice = ServiceContext.Get<INavigationService>();
                 if (navservice != null)
@@ -1500,26 +1500,26 @@ namespace Xsa.Presentation
             };
             if (Dispatcher.CheckAccess())
             {
-                updateAcion();
+                updateAction();
             }
             else
             {
-                Dispatcher.BeginInvoke(updateAcion);
+                Dispatcher.BeginInvoke(updateAction);
             }
         }
         #endregion
 
         #region ValueRefCounts 
         [Conditional("DEBUG")]
-        private void TraceValueRefCounts(ViewData vwdentry)
+        private void TraceValueRefCounts(ViewData viewData)
         {
-            vwdentry.ViewDataCollection.ForEach(vwd =>
+            viewData.ViewDataCollection.ForEach(vwd =>
             {
             });
-            vwdentry.Values.ForEach(val =>
+            viewData.Values.ForEach(val =>
             {
-                var ldiagval = val as IRefCountDiag;
-                if (ldiagval != null)
+                var refCountDiag = val as IRefCountDiag;
+                if (refCountDiag != null)
                 {
                 }
             });
@@ -1532,18 +1532,18 @@ namespace Xsa.Presentation
             return sb.ToString();
         }
 
-        private void GetValueRefCounts(ViewData vwdentry, StringBuilder sb)
+        private void GetValueRefCounts(ViewData viewData, StringBuilder sb)
         {
-            vwdentry.ViewDataCollection.ForEach(vwd =>
+            viewData.ViewDataCollection.ForEach(vwd =>
             {
                 GetValueRefCounts(vwd as ViewData, sb);
             });
-            vwdentry.Values.ForEach(val =>
+            viewData.Values.ForEach(val =>
             {
-                var ldiagval = val as IRefCountDiag;
-                if (ldiagval != null)
+                var refCountDiag = val as IRefCountDiag;
+                if (refCountDiag != null)
                 {
-                    sb.AppendLine(val.Name + " " + ldiagval.RefCount);
+                    sb.AppendLine(val.Name + " " + refCountDiag.RefCount);
                 }
             });
         }
@@ -1567,10 +1567,10 @@ namespace Xsa.Presentation
                     {
                         if (resultVM.ResultNumber != -1)
                         {
-                            var resultsview = resultSet.Results.Cast<ResultViewModelEx>().FirstOrDefault(n => n.ResultNumber == window);
-                            if (resultsview != null)
+                            var selectedResult = resultSet.Results.Cast<ResultViewModelEx>().FirstOrDefault(n => n.ResultNumber == window);
+                            if (selectedResult != null)
                             {
-                                NavigationService.SelectedResult = resultsview;
+                                NavigationService.SelectedResult = selectedResult;
                             }
                             else
                             {
@@ -1622,12 +1622,12 @@ namespace Xsa.Presentation
         private void OnViewSelect(object sender, UserViewEventArgs e)
         {
             if (Dispatcher.CheckAccess())
-                doSelect(e.Name);
+                DoSelect(e.Name);
             else
-                Dispatcher.Invoke(new Action<string>(doSelect), e.Name);
+                Dispatcher.Invoke(new Action<string>(DoSelect), e.Name);
         }
 
-        private void doSelect(string selName)
+        private void DoSelect(string selName)
         {
             IViewInfo viewInfo = Measurement.MeasurementInfo.ViewInfos.Find(item => String.Compare(item.Name, selName, true) == 0);
             if (viewInfo == null)
@@ -1719,14 +1719,14 @@ namespace Xsa.Presentation
             // switch the ViewChanged parameter
             if (ViewSwitchParameter != null && ViewSwitchParameter is IEnumParameter)
             {
-                IEnumParameter members = ViewSwitchParameter as IEnumParameter;
-                var enumerator = members.Members.GetEnumerator();
+                IEnumParameter enumParam = ViewSwitchParameter as IEnumParameter;
+                var enumerator = enumParam.Members.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     var item = enumerator.Value as Keysight.SA.Data.EnumMemberInfo;
                     if (item != null && item.DisplayName == "User")
                     {
-                        members.Value = item.EnumValue;
+                        enumParam.Value = item.EnumValue;
                         return;
                     }
                 }
@@ -1763,52 +1763,52 @@ namespace Xsa.Presentation
         {
 
             bool bUserViewDirty = false;
-            foreach (ResultSetViewModelEx resultsview in this.ResultViews.Values)
+            foreach (ResultSetViewModelEx resultSet in this.ResultViews.Values)
             {
-                if (resultsview.IsDirty.Value)
+                if (resultSet.IsDirty.Value)
                     bUserViewDirty = true;
             }
 
             if (bUserViewDirty)
             {
-                Action<bool> saveorreset = val =>
+                Action<bool> saveOrReset = val =>
                 {
-                    int ic = 0;
-                    ResultSetViewModelEx[] resultsviewas = new ResultSetViewModelEx[this.ResultViews.Count];
-                    foreach (ResultSetViewModelEx resultsview in this.ResultViews.Values)
+                    int index = 0;
+                    ResultSetViewModelEx[] resultSets = new ResultSetViewModelEx[this.ResultViews.Count];
+                    foreach (ResultSetViewModelEx resultSet in this.ResultViews.Values)
                     {
-                        resultsviewas[ic] = resultsview;
-                        ic++;
+                        resultSets[index] = resultSet;
+                        index++;
                     }
 
                     if (yesNo)
                     {
-                        for (ic = 0; ic < resultsviewas.Length; ic++)
+                        for (index = 0; index < resultSets.Length; index++)
                         {
-                            if (resultsviewas[ic].IsDirty.Value)
+                            if (resultSets[index].IsDirty.Value)
                             {
-                                SaveUserView(true, resultsviewas[ic]);
+                                SaveUserView(true, resultSets[index]);
                             }
                         }
                     }
                     else
                     {
-                        for (ic = 0; ic < resultsviewas.Length; ic++)
+                        for (index = 0; index < resultSets.Length; index++)
                         {
-                            if (resultsviewas[ic].IsDirty.Value)
+                            if (resultSets[index].IsDirty.Value)
                             {
-                                ResetUserView(resultsviewas[ic]);
+                                ResetUserView(resultSets[index]);
                             }
                         }
                     }
                 };
             
                 if (Dispatcher.CheckAccess())
-                    saveorreset(yesNo);
+                    saveOrReset(yesNo);
                 else if (!yesNo)
-                    Dispatcher.BeginInvoke(saveorreset, yesNo);
+                    Dispatcher.BeginInvoke(saveOrReset, yesNo);
                 else
-                    Dispatcher.Invoke(saveorreset, yesNo);
+                    Dispatcher.Invoke(saveOrReset, yesNo);
 
             }
         }
@@ -1826,13 +1826,13 @@ namespace Xsa.Presentation
             }
             else
             {
-                KeyboardDialogViewModel _dlg = null;
-                _dlg = KeyboardDialogViewModel.OpenCoupled(_userViewName, GetUserViewName(), true,
+                KeyboardDialogViewModel dialog = null;
+                dialog = KeyboardDialogViewModel.OpenCoupled(_userViewName, GetUserViewName(), true,
                     Agilent.SA.Application.ResourceCatalog.SoftpanelResources.UserViewName, ServiceContext,
                     this, "Done", KeyboardDialogViewModel.EnterKeyBehavior.Accept, ValidateName,
                 () =>
                 {
-                    if (_dlg != null && _dlg.ModalButton == DialogButtons.OK)
+                    if (dialog != null && dialog.ModalButton == DialogButtons.OK)
                     {
                         SaveView();
                     }
@@ -1889,12 +1889,12 @@ namespace Xsa.Presentation
 
         public void RenameUserView()
         {
-            KeyboardDialogViewModel _dlg = null;
-            _dlg = KeyboardDialogViewModel.OpenCoupled(_userViewName, GetUserViewName(), true, Agilent.SA.Application.ResourceCatalog.SoftpanelResources.UserViewName, ServiceContext,
+            KeyboardDialogViewModel dialog = null;
+            dialog = KeyboardDialogViewModel.OpenCoupled(_userViewName, GetUserViewName(), true, Agilent.SA.Application.ResourceCatalog.SoftpanelResources.UserViewName, ServiceContext,
                 this, "Done", KeyboardDialogViewModel.EnterKeyBehavior.Accept, ValidateName,
             () =>
             {
-                if (_dlg != null && _dlg.ModalButton == DialogButtons.OK)
+                if (dialog != null && dialog.ModalButton == DialogButtons.OK)
                 {                      
                     RenameView();
                 }
@@ -1994,7 +1994,7 @@ namespace Xsa.Presentation
             {
                 if (viewInfo.Label == _userViewName.ValueAsString)
                 {
-                    XMessageBox _Mmdlg = new XMessageBox()
+                    XMessageBox messageBox = new XMessageBox()
                     {
                         Buttons = DialogButtons.OK,
                         Icon = MessageBoxIcon.Information,
@@ -2003,7 +2003,7 @@ namespace Xsa.Presentation
                         IsModal = true,
                         Message = Agilent.SA.Application.ResourceCatalog.SoftpanelResources.UserViewNamesUnique,
                     };
-                    DialogService.Show(_Mmdlg, null, null, true);
+                    DialogService.Show(messageBox, null, null, true);
                     found = true;
                 }
             }
@@ -2012,7 +2012,7 @@ namespace Xsa.Presentation
 
         #endregion
 
-        #region Amber group break functions
+        #region Ampcor group break functions
 
         protected virtual bool PromptAmpcorGroupBreakMsg()
         {
@@ -2024,9 +2024,9 @@ namespace Xsa.Presentation
         {
             System.Action updateAction = () =>
             {
-                var isAmpcorGroupBreakState = Measurement.DataDictionary.SafeGet<IBooleanParameter>("AmpcorGroupBreakState");
+                var ampcorGroupBreakStateParam = Measurement.DataDictionary.SafeGet<IBooleanParameter>("AmpcorGroupBreakState");
 
-                if (_isAmpcorGroupBreak.Value)
+                if (_ampcorGroupBreakParam.Value)
                 {
                     if (PromptAmpcorGroupBreakMsg())
                     {
@@ -2041,7 +2041,7 @@ namespace Xsa.Presentation
                     }
                     else
                     {
-                        isAmpcorGroupBreakState.Value = false; // backtrack
+                        ampcorGroupBreakStateParam.Value = false; // backtrack
                         if (((IMeasurement)Measurement).IsPausing.Value)
                         {
                             ((IMeasurement)Measurement).Abort();
@@ -2067,6 +2067,6 @@ namespace Xsa.Presentation
         }
 
 
-        #endregion Amber group break functions
+        #endregion Ampcor group break functions
     }
 }

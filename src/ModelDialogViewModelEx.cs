@@ -6,8 +6,8 @@ namespace Xsa.Presentation
 {
     internal class ModelDialogViewModelEx : ModelDialogViewModel
     {
-        public ModelDialogViewModelEx(IMeasurementEx meas, IViewModel parent, Locator viewLoactor, ServiceContext context)
-            : base(null, parent, viewLoactor, context)
+        public ModelDialogViewModelEx(IMeasurementEx meas, IViewModel parent, Locator viewLocator, ServiceContext context)
+            : base(null, parent, viewLocator, context)
         {
             Measurement = meas;
         }

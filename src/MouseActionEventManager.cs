@@ -164,7 +164,7 @@ namespace Xsa.Presentation
                 _gestureMode = isHorizontal ? GestureMode.Horizontal : GestureMode.Vertical;
             }
 
-            var eventArgs = new TouchData
+            var touchData = new TouchData
             {
                 MainPoint = PointToTouchCoordinate(e.GetPosition(EventSource)), 
                 DeltaPoint = delta, 
@@ -172,7 +172,7 @@ namespace Xsa.Presentation
                 FlickMode = FlickMode.None, 
                 GestureMode = _gestureMode.Value
             };
-            var touchArgs = new TouchDataRoutedEventArgs(XGestureRoutedEvents.PanEvent, eventArgs, _gestureInfoHolder);
+            var touchArgs = new TouchDataRoutedEventArgs(XGestureRoutedEvents.PanEvent, touchData, _gestureInfoHolder);
             Callback.OnPanTouch(EventSource, touchArgs);
             e.Handled = true;
         }

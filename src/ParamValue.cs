@@ -278,17 +278,17 @@ namespace Xsa.Presentation
 		{
 			get
 			{
-				var x = _provider as IIndexProvider;
-				AssertUtil.DebugAssert(DebugAssertKey, x != null, "", "", null);
-				return x != null ? x.ActiveIndex : -1;
+				var indexProvider = _provider as IIndexProvider;
+				AssertUtil.DebugAssert(DebugAssertKey, indexProvider != null, "", "", null);
+				return indexProvider != null ? indexProvider.ActiveIndex : -1;
 			}
 			set
 			{
-				var x = _provider as IIndexProvider;
-				AssertUtil.DebugAssert(DebugAssertKey, x != null, "", "", null);
-				if (x != null)
+				var indexProvider = _provider as IIndexProvider;
+				AssertUtil.DebugAssert(DebugAssertKey, indexProvider != null, "", "", null);
+				if (indexProvider != null)
 				{
-					x.ActiveIndex = value;
+					indexProvider.ActiveIndex = value;
 				}
 			}
 		}
@@ -529,10 +529,10 @@ namespace Xsa.Presentation
 		{
 			this.ConditionalInvoke(() =>
 			{
-				var _onChange = OnChange;
-				if (_onChange != null)
+				var onChange = OnChange;
+				if (onChange != null)
 				{
-					_onChange.Invoke();
+					onChange.Invoke();
 				}
 			});
 		}
@@ -544,10 +544,10 @@ namespace Xsa.Presentation
 		{
 			this.ConditionalInvoke(() =>
 			{
-				var _paramChanged = Changed;
-				if (_paramChanged != null)
+				var changed = Changed;
+				if (changed != null)
 				{
-					_paramChanged.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
+					changed.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
 				}
 			});
 		}
@@ -666,9 +666,9 @@ namespace Xsa.Presentation
 		/// <param name="param">Swap target.</param>
 		public void SafeSwapParam(IParameter param)
 		{
-			var it = _provider as ISwapSimpleParam;
-			AssertUtil.DebugAssert(DebugAssertKey, it != null, "", "", null);
-			it.SafeSwapParam(param);
+			var swapProvider = _provider as ISwapSimpleParam;
+			AssertUtil.DebugAssert(DebugAssertKey, swapProvider != null, "", "", null);
+			swapProvider.SafeSwapParam(param);
 		}
 
 		/// <summary>
@@ -681,9 +681,9 @@ namespace Xsa.Presentation
 		public void SafeSwapParam<TParam>(IDataDictionary data, string key, IDictionary<string, string> map = null)
 			where TParam : class, IParameter
 		{
-			var it = _provider as ISwapSimpleParam;
-			AssertUtil.DebugAssert(DebugAssertKey, it != null, "", "", null);
-			it.SafeSwapParam<TParam>(data, key, map);
+			var swapProvider = _provider as ISwapSimpleParam;
+			AssertUtil.DebugAssert(DebugAssertKey, swapProvider != null, "", "", null);
+			swapProvider.SafeSwapParam<TParam>(data, key, map);
 		}
 	}
 }

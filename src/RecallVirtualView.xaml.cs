@@ -30,8 +30,8 @@ namespace Xsa.Presentation
                 () => SoftpanelResources.Methods.RecallFromFile());
 
             FileBrowser = AddChild<FileBrowserViewModel>("");
-            var vvValueTest = new LocalStringValue("ScreenConfigBalloon") { Value = SoftpanelResources.RecallScreenConfigBalloon };
-            AddValue(vvValueTest);
+            var recallScreenConfigBalloonValue = new LocalStringValue("ScreenConfigBalloon") { Value = SoftpanelResources.RecallScreenConfigBalloon };
+            AddValue(recallScreenConfigBalloonValue);
         }
 
         protected override bool IsSave

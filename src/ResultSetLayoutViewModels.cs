@@ -87,13 +87,13 @@ namespace Xsa.Presentation
             SetLayoutFromText("[V [H 0.6 [L 0.25] [L 0.25] [L 0.25] [L 0.25]] [L 0.4]]");
         }
 
-        public void SetSize(double topHight, double bottomHight)
+        public void SetSize(double topHeight, double bottomHeight)
         {
             if (IsDirty.Value)
             {
                 return;
             }
-            ResizeChildren(new GridLength(topHight), new GridLength(bottomHight));
+            ResizeChildren(new GridLength(topHeight), new GridLength(bottomHeight));
         }
     }
 

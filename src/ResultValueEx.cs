@@ -31,8 +31,8 @@ namespace Xsa.Presentation
         {
             base.Detached();
 
-            var newCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
-            if (newCount == 1)
+            var previousCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
+            if (previousCount == 1)
             {
                 if (_modifier != null)
                     _modifier.Detach();

@@ -17,16 +17,16 @@ namespace Xsa.Presentation
         private static void OnSettingChanged(DependencyObject dependencyObject,
             DependencyPropertyChangedEventArgs args)
         {
-            var sliderSetting = (TriangleThumbSlider)dependencyObject;
+            var slider = (TriangleThumbSlider)dependencyObject;
 
             var binding = new Binding(nameof(Setting) + "." + nameof(IViewValue.Value));
-            binding.Source = sliderSetting;
-            BindingOperations.SetBinding(sliderSetting, RangeBase.ValueProperty, binding);
+            binding.Source = slider;
+            BindingOperations.SetBinding(slider, RangeBase.ValueProperty, binding);
 
             if (args.NewValue is NumericParamValue wrappedSetting)
             {
-                sliderSetting.Minimum = wrappedSetting.Parameter.MinValue;
-                sliderSetting.Maximum = wrappedSetting.Parameter.MaxValue;
+                slider.Minimum = wrappedSetting.Parameter.MinValue;
+                slider.Maximum = wrappedSetting.Parameter.MaxValue;
             }
         }
 

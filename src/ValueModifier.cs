@@ -82,7 +82,7 @@ namespace Xsa.Presentation
             {
                 TValue valueWithDispatch = null;
                 var owners = Volatile.Read(ref _owners);
-                for (int i = owners.Count, n = 0; n < i; n++)
+                for (int count = owners.Count, n = 0; n < count; n++)
                 {
                     if (owners[n].ServiceContext != null)
                     {
@@ -99,16 +99,16 @@ namespace Xsa.Presentation
             if (owner == null)
                 return;
             IList<TValue> owners = null;
-            IList<TValue> newDeps = Volatile.Read(ref _owners);
+            IList<TValue> currentOwners = Volatile.Read(ref _owners);
             do
             {
-                owners = newDeps;
+                owners = currentOwners;
                 if (owners.Contains(owner))
                     break;
                 var newOwners = new List<TValue>(owners) { owner };
-                newDeps = Interlocked.CompareExchange(ref _owners, newOwners, owners);
+                currentOwners = Interlocked.CompareExchange(ref _owners, newOwners, owners);
             }
-            while (newDeps != owners);
+            while (currentOwners != owners);
         }
 
         public void Unregister(TValue owner)
@@ -117,16 +117,16 @@ namespace Xsa.Presentation
                 return;
             IList<TValue> owners = null;
             IList<TValue> newOwners = null;
-            IList<TValue> newDeps = Volatile.Read(ref _owners);
+            IList<TValue> currentOwners = Volatile.Read(ref _owners);
             do
             {
-                owners = newDeps;
+                owners = currentOwners;
                 if (!owners.Contains(owner))
                     break;
                 newOwners = new List<TValue>(owners.Where(x => x != owner));
-                newDeps = Interlocked.CompareExchange(ref _owners, newOwners, owners);
+                currentOwners = Interlocked.CompareExchange(ref _owners, newOwners, owners);
             }
-            while (newDeps != owners);
+            while (currentOwners != owners);
         }
         // All class attach cycle from a given instance must be protected to avoid overlap. this is different from a reference counting.
         public void Attach(TValue owner)
@@ -134,7 +134,7 @@ namespace Xsa.Presentation
             var newCount = Interlocked.Increment(ref _attachCount);
             if (newCount > 1) // this part is already attached, we are only expecting the new owner, to be refreshed. Attaching and detaching to the parameters might have a side effect on event orders and so on.
             {
-                for (int i = _modifyActions.Count, n = 0; n < i; n++)
+                for (int count = _modifyActions.Count, n = 0; n < count; n++)
                 {
                     _modifyActions[n].ModifyAction.Invoke(owner);
                 }
@@ -143,7 +143,7 @@ namespace Xsa.Presentation
             _displayEnableParam.ValueChanged += DisplayEnabledHandler;
             _displayEnable = _displayEnableParam.Value;
             // We'll be attaching undynamic everything because the local variables won't change behind the scene.
-            for (int i = _modifyActions.Count, n = 0; n < i; n++)
+            for (int count = _modifyActions.Count, n = 0; n < count; n++)
             {
                 SubscribeAndDispatch(_modifyActions[n]);
             }
@@ -154,11 +154,11 @@ namespace Xsa.Presentation
         /// </summary>
         public void Detach()
         {
-            var newCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
-            if (newCount > 1)
+            var previousCount = UIHelper.BoundedInterlockedDerement(ref _attachCount, 0);
+            if (previousCount > 1)
                 return;
 
-            for (int i = _modifyActions.Count, n = 0; n < i; n++)
+            for (int count = _modifyActions.Count, n = 0; n < count; n++)
             {
                 _modifyActions[n].Instigators.Detach(ChangedHandler);
             }
@@ -211,7 +211,7 @@ namespace Xsa.Presentation
 
         void OnChanged(object sender)
         {
-            for (int i = _modifyActions.Count, n = 0; n < i; n++)
+            for (int count = _modifyActions.Count, n = 0; n < count; n++)
             {
                 if (_modifyActions[n].Instigators.Contains(sender))
                 {
@@ -229,7 +229,7 @@ namespace Xsa.Presentation
         void InvokeAllOwners(Action<TValue> action)
         {
             IList<TValue> owners = Volatile.Read(ref _owners);
-            for (int i = owners.Count, n = 0; n < i; n++)
+            for (int count = owners.Count, n = 0; n < count; n++)
             {
                 if (owners[n].IsAttached)
                     action(owners[n]);

@@ -12,7 +12,7 @@ namespace Xsa.Presentation.SaveRecall
 	/// ViewDataManager which is used to implement the Encapsulation pattern, save recall edition.
 	/// the main responsibility of this object is to provide access to amplitude correction parameters.
 	/// </summary>
-	public class SaveRecallAmpCorViewDataManager : SaveRecallSelectionViewDatamanager<AmptdCorrection>
+	public class SaveRecallAmpCorViewDataManager : SaveRecallSelectionViewDataManager<AmptdCorrection>
 	{
 		#region constructor
 		/// <summary>

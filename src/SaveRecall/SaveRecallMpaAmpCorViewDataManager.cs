@@ -12,7 +12,7 @@ namespace Xsa.Presentation.SaveRecall
 	/// ViewDataManager which is used to implement the Encapsulation pattern, save recall edition.
 	/// the main responsibility of this object is to provide access to the MPA corrections parameter.
 	/// </summary>
-	public class SaveRecallMpaAmpCorViewDataManager : SaveRecallSelectionViewDatamanager<MPAdapterAmptdCorrection>
+	public class SaveRecallMpaAmpCorViewDataManager : SaveRecallSelectionViewDataManager<MPAdapterAmptdCorrection>
 	{
 		#region members
 		/// <summary>

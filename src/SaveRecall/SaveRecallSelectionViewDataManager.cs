@@ -10,7 +10,7 @@ using Keysight.XFramework.Presentation;
 
 namespace Xsa.Presentation.SaveRecall
 {
-    public abstract class SaveRecallSelectionViewDatamanager<SelectionEnum> : ISaveRecallSelectionViewDataManager<SelectionEnum>
+    public abstract class SaveRecallSelectionViewDataManager<SelectionEnum> : ISaveRecallSelectionViewDataManager<SelectionEnum>
        where SelectionEnum : struct, IConvertible, IComparable, IFormattable
     {
         protected IIntParameter _selectedParameter = null;
@@ -31,7 +31,7 @@ namespace Xsa.Presentation.SaveRecall
 
         // we want to be able to find the selected parameter value from either the source HandlerData or the ViewData.  The
         // view data should always be available.  The handler data may be available in some cases.
-        public SaveRecallSelectionViewDatamanager(IViewDataEx viewData, IDataDictionary data, Action<string, IViewValue> addValue, string selectionValueName, Func<string> selectionLabelFunc)
+        public SaveRecallSelectionViewDataManager(IViewDataEx viewData, IDataDictionary data, Action<string, IViewValue> addValue, string selectionValueName, Func<string> selectionLabelFunc)
         {
             ViewData = viewData;
             Data = data;
@@ -213,7 +213,7 @@ namespace Xsa.Presentation.SaveRecall
                 ret = Data;
             else if (ViewData != null && ViewData.Data.Contains(key))
                 ret = ViewData.Data;
-            return ret as IDataDictionary;
+            return ret;
         }
 	}
 

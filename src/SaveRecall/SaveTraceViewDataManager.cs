@@ -10,7 +10,7 @@ using Agilent.SA.Application.ResourceCatalog;
 namespace Xsa.Presentation.SaveRecall
 {
     // extends EnumParameter values with trace elements
-    public abstract class SaveRecallTraceViewDataManager<SelectionEnum> : SaveRecallSelectionViewDatamanager<SelectionEnum>
+    public abstract class SaveRecallTraceViewDataManager<SelectionEnum> : SaveRecallSelectionViewDataManager<SelectionEnum>
         where SelectionEnum : struct, IConvertible, IComparable, IFormattable
     {
         public SaveRecallTraceViewDataManager(IViewDataEx viewData, IDataDictionary data, Action<string, IViewValue> addValue, string selectionValueName, Func<string> selectionLabelFunc)

@@ -45,11 +45,11 @@ namespace Xsa.Presentation.SaveRecall
             AddChild(new SaveStateViewModel(Model as IViewDataEx, this, ViewLocator.CreateChild("State"), ServiceContext));
 
             ISystemDataService systemDataService = InstrumentServiceProvider.GetService<ISystemDataService>();
-            Hashtable PlatformConfiguration = systemDataService.DataDictionary.SafeGet<Hashtable>("PlatformDatabase");
-            bool EmiSupportAvail = (bool)PlatformConfiguration["EMCSupportAvail"];
+            Hashtable platformConfiguration = systemDataService.DataDictionary.SafeGet<Hashtable>("PlatformDatabase");
+            bool emcSupportAvail = (bool)platformConfiguration["EMCSupportAvail"];
 
             bool generalAmpcorLLAllowed = systemDataService.DataDictionary.SafeGetValue<bool>("AmpcorLLAllowed");
-            bool MPAdapterampcorLLAllowed = systemDataService.DataDictionary.SafeGetValue<bool>("MPAdapterAmpcorLLAllowed");
+            bool mpAdapterAmpcorLLAllowed = systemDataService.DataDictionary.SafeGetValue<bool>("MPAdapterAmpcorLLAllowed");
 
             if (HasTraces == true)
                 AddChild(CreateStateTraceViewModel("TraceState"));
@@ -67,13 +67,13 @@ namespace Xsa.Presentation.SaveRecall
                     AddChild(CreateLimitViewModel("Limit"));
             }
 
-            if ((generalAmpcorLLAllowed == true)|| (MPAdapterampcorLLAllowed == true))
+            if ((generalAmpcorLLAllowed == true)|| (mpAdapterAmpcorLLAllowed == true))
             {
                 if (HasCorrections == true)
                     AddChild(CreateCorrectionViewModel("Correction"));
             }
 
-            if (EmiSupportAvail == true)
+            if (emcSupportAvail == true)
                 AddCorrectionGroupViewModel();
 
             if (HasMasks == true)
@@ -237,9 +237,9 @@ namespace Xsa.Presentation.SaveRecall
             fileTypes.Visibility = VisibilityType.r;
             AddValue(fileTypes);
 
-            LocalEnumValue<SaveTypes> SaveScreenTypes = new LocalEnumValue<SaveTypes>("SaveType");
-            SaveScreenTypes.Default = SaveTypes.Image;
-            AddValue(SaveScreenTypes);
+            LocalEnumValue<SaveTypes> saveScreenTypes = new LocalEnumValue<SaveTypes>("SaveType");
+            saveScreenTypes.Default = SaveTypes.Image;
+            AddValue(saveScreenTypes);
 
             ISystemDataService systemDataService = InstrumentServiceProvider.GetService<ISystemDataService>();
             if (systemDataService != null)
@@ -249,11 +249,11 @@ namespace Xsa.Presentation.SaveRecall
                 UITheme = systemDataService.DataDictionary.SafeGet<IUiThemeParameter>("Themes");
                 AddValue("UITheme", new EnumParamValue(UITheme, UITheme.GetUiThemesAsObjects()));
             }
-            LocalActionValue UpdateImage = new LocalActionValue("UpdateImage");
-            UpdateImage.LabelFunc = SoftpanelResources.Methods.UpdateImage;
-            UpdateImage.Action = UpdateImage_Click;
-            UpdateImage.Visibility = VisibilityType.r;
-            AddValue(UpdateImage);
+            LocalActionValue updateImage = new LocalActionValue("UpdateImage");
+            updateImage.LabelFunc = SoftpanelResources.Methods.UpdateImage;
+            updateImage.Action = UpdateImage_Click;
+            updateImage.Visibility = VisibilityType.r;
+            AddValue(updateImage);
 
             _screenCaptureService = GetService<Keysight.XFramework.Presentation.Infrastructure.ScreenCaptureManager>();
             _screenCaptureService.CaptureSkin = Converters.ThemeToSkinColorConverter.ConvertTheme(ScreenImageTheme.Value);

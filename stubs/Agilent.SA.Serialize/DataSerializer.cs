@@ -81,8 +81,8 @@ namespace Agilent.SA.Serialize
                 foreach (var file in Directory.GetFiles(folder, prefix + "*"))
                 {
                     int number;
-                    var name = Path.GetFileNameWithoutExtension(file).Substring(prefix.Length).TrimStart('_');
-                    if (int.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out number))
+                    var numberText = Path.GetFileNameWithoutExtension(file).Substring(prefix.Length).TrimStart('_');
+                    if (int.TryParse(numberText, NumberStyles.None, CultureInfo.InvariantCulture, out number))
                         highest = Math.Max(highest, number);
                 }
             }

@@ -92,10 +92,10 @@ namespace Keysight.XFramework.Presentation
             {
                 var viewModel = pending.Pop();
                 yield return viewModel;
-                var children = viewModel as ViewModelBase;
-                if (children != null)
+                var node = viewModel as ViewModelBase;
+                if (node != null)
                 {
-                    foreach (var child in children.ChildViewModels.Reverse())
+                    foreach (var child in node.ChildViewModels.Reverse())
                         pending.Push(child);
                 }
             }
