@@ -39,7 +39,7 @@ namespace Xsa.Presentation
     {
         public AnnotationPanelViewModelEx(T viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             :
-                base((IViewDataEx)viewData, parent, viewLocator, serviceContext)
+                base(viewData, parent, viewLocator, serviceContext)
         {
         }
     }

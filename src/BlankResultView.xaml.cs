@@ -1,7 +1,6 @@
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Presentation;
 using Agilent.SA.Application.ResourceCatalog;
-using Xsa.Presentation;
 
 
 namespace Xsa.Presentation

@@ -279,7 +279,7 @@ namespace Xsa.Presentation
             IViewModel parent,
             Locator viewLocator,
             ServiceContext serviceContext)
-            : base((IViewDataEx)viewData, parent, viewLocator, serviceContext)
+            : base(viewData, parent, viewLocator, serviceContext)
         {
         }
     }

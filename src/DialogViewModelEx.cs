@@ -113,7 +113,7 @@ namespace Xsa.Presentation
     {
         public DialogViewModelEx(T viewData, IViewModel parent, Locator viewLocator, ServiceContext serviceContext)
             :
-                base((IViewDataEx)viewData, parent, viewLocator, serviceContext)
+                base(viewData, parent, viewLocator, serviceContext)
         {
         }
     }

@@ -720,8 +720,7 @@ namespace Xsa.Presentation
             try
             {
                 _enumType = enumType;
-                var enums = GenerateList(enumType);
-                _enums.AddRange(enums);
+                _enums.AddRange(GenerateList(enumType));
 
                 GenerateLabelProviders(enumType, _enums, _enumLabels);
                 Converter = new EnumConverter(Name, _enumLabels);
@@ -798,8 +797,8 @@ namespace Xsa.Presentation
         {
             try
             {
-                Array okeys = Enum.GetValues(enumType);
-                foreach (var item in okeys)
+                Array values = Enum.GetValues(enumType);
+                foreach (var item in values)
                 {
                     var key = (Enum) item;
                     if (!excludeSet.Contains(key))

@@ -107,14 +107,14 @@ namespace Xsa.Presentation
 			     || index < 0 || index >= list.Value.Length )
 				return;
 
-			var lva = ( Array ) list.Value.ToArray();
-			if ( !Object.Equals( lva.GetValue( index ), shadow.Value ) )
+			var values = list.Value.ToArray();
+			if ( !Object.Equals( values.GetValue( index ), shadow.Value ) )
 			{
-				lva.SetValue( shadow.Value, index );
+				values.SetValue( shadow.Value, index );
 				if ( list.Value.GetType() == typeof(ColumnData<string>))
-					list.Value = new ColumnData<string>((string[])lva);
+					list.Value = new ColumnData<string>((string[])values);
 				else
-					list.Value = new ListValue(lva);
+					list.Value = new ListValue(values);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Xsa.Presentation
             _listParamValue = listParamValue;
             if (_listParamValue != null)
             {
-                _listParamValue.Changed += new System.ComponentModel.PropertyChangedEventHandler(ListParamValueOnChanged);
+                _listParamValue.Changed += ListParamValueOnChanged;
                
             }
         }

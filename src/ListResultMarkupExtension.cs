@@ -75,9 +75,7 @@ namespace Xsa.Presentation
 			var resultsBinding = new Binding(newKey) { Mode = BindingMode.OneWay, ValidatesOnDataErrors = false };
 
 			// set this value into the control's DependencyProperty
-			object boundValue = resultsBinding.ProvideValue(serviceProvider);
-
-			return boundValue;
+			return resultsBinding.ProvideValue(serviceProvider);
 		}
 	}
 }

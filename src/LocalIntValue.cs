@@ -36,12 +36,11 @@ namespace Xsa.Presentation
 		{
 			var maxChange = Math.Abs( currentValue ) * .01;
 			maxChange = Math.Pow( 10, Math.Round( Math.Log10( maxChange ) + .5 ) );
-			var minChange = Math.Pow( 10, this.Range != null ? ( double ) ( -Range.Decimals ) : 0.0 );
+			var minChange = Math.Pow( 10, this.Range != null ? -Range.Decimals : 0.0 );
 			if ( maxChange < minChange )
 				maxChange = minChange;
 			maxChange = maxChange * Math.Sign( maxChange );
-			var change = ( int ) Math.Round( maxChange * increment );
-			return change;
+			return ( int ) Math.Round( maxChange * increment );
 		}
 
 		#region Implementation of INumericViewValue
@@ -111,12 +110,11 @@ namespace Xsa.Presentation
 			var oldValue = Value;
 			var maxChange = Math.Abs( oldValue ) * .01;
 			maxChange = Math.Pow( 10, Math.Round( Math.Log10( maxChange ) + .5 ) );
-			var minChange = Math.Pow( 10, this.Range != null ? ( double )( -Range.Decimals ) : 0.0 );
+			var minChange = Math.Pow( 10, this.Range != null ? -Range.Decimals : 0.0 );
 			if ( maxChange < minChange )
 				maxChange = minChange;
 			maxChange = maxChange * Math.Sign( maxChange );
-			var newValue = oldValue + maxChange * increment;
-			Value = newValue;
+			Value = oldValue + maxChange * increment;
 		}
 
 		#region Implementation of INumericViewValue

@@ -74,7 +74,7 @@ namespace Xsa.Presentation
         
         public NumericParamValue(ListParameter listParam, int activeIndex,
             IParameter parameter, string mapKey = null, bool isAutoAmplitudeUnits = true)
-            : base((IListParameter)listParam, activeIndex, parameter, mapKey)
+            : base(listParam, activeIndex, parameter, mapKey)
         {
             IsAutoAmplitudeUnit = isAutoAmplitudeUnits;
         }

@@ -32,9 +32,7 @@ namespace Xsa.Presentation
 
         public int GetHashCode(FileBrowserShortcut obj)
         {
-            string hashString = this.GetHashString(obj);
-            int hashCode = hashString.GetHashCode();
-            return hashCode;
+            return this.GetHashString(obj).GetHashCode();
         }
 
         public string GetHashString(FileBrowserShortcut obj)

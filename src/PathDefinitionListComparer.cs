@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Keysight.XFramework.Presentation;
-using Xsa.Presentation;
 
 
 namespace Xsa.Presentation
@@ -52,9 +51,7 @@ namespace Xsa.Presentation
 
         public int GetHashCode(FileBrowserShortcutCollection obj)
         {
-            string hashString = this.GetHashString(obj);
-            int hashCode = hashString.GetHashCode();
-            return hashCode;
+            return this.GetHashString(obj).GetHashCode();
         }
 
         public string GetHashString(FileBrowserShortcutCollection obj)
@@ -74,8 +71,7 @@ namespace Xsa.Presentation
                 strb.Append('|');
                 i++;
             }
-            string hash = strb.ToString();
-            return hash;
+            return strb.ToString();
         }
         #region Private Fields
         PathDefinitionComparer _pathDefinitionComparer = new PathDefinitionComparer();

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Text;
 using Keysight.XFramework.Presentation;
-using Xsa.Presentation;
 
 using Agilent.SA.SystemInternal;
 
@@ -49,8 +48,7 @@ namespace Xsa.Presentation
                 strb.Append(V1FieldSeparator);
                 strb.Append(EncodeFieldStringV1(pathDef.Path));
             }
-            string baseEncoding = strb.ToString();
-            return baseEncoding;
+            return strb.ToString();
         }
 
         public static FileBrowserShortcutCollection Deserialize(string encodedPathDefs)
@@ -135,8 +133,7 @@ namespace Xsa.Presentation
             {
                 return V1EmptyFieldValue;
             }
-            string encoding = V1FieldQuote + value + V1FieldQuote;
-            return encoding;
+            return V1FieldQuote + value + V1FieldQuote;
         }
 
         private static string DecodeFieldStringV1(string value)
@@ -155,7 +152,7 @@ namespace Xsa.Presentation
             }
             if (value.StartsWith(V1FieldQuote) && value.EndsWith(V1FieldQuote))
             {
-                value = value.Substring("'".Length, value.Length - 2 * (V1FieldQuote.Length));
+                value = value.Substring(V1FieldQuote.Length, value.Length - 2 * (V1FieldQuote.Length));
             }
             return value;
         }

@@ -63,8 +63,7 @@ namespace Xsa.Presentation
             var measInfo = Measurement.MeasurementInfo;
             if (measInfo != null)
             {
-                var viewInfo = measInfo.ViewInfos.SingleOrDefault(item => item.Name == viewName);
-                ViewInfo = viewInfo;
+                ViewInfo = measInfo.ViewInfos.SingleOrDefault(item => item.Name == viewName);
             }
         }
 
@@ -80,12 +79,12 @@ namespace Xsa.Presentation
             if (ViewData.Measurement != null && !string.IsNullOrEmpty(ResultSetName) &&
                   ViewData.Measurement.MeasurementInfo != null)
             {
-                var viewI = ViewData.Measurement.MeasurementInfo.ViewInfos.Find(item => item.Name == ResultSetName);
+                var viewInfo = ViewData.Measurement.MeasurementInfo.ViewInfos.Find(item => item.Name == ResultSetName);
                 var rvex = (ResultViewModelEx) rvm;
-                var resultI = new ResultInfo(rvex.ResultName, rvex.Name.Value, rvex.ResultNumber);
-                if (viewI != null && !viewI.Results.Contains(resultI))
+                var resultInfo = new ResultInfo(rvex.ResultName, rvex.Name.Value, rvex.ResultNumber);
+                if (viewInfo != null && !viewInfo.Results.Contains(resultInfo))
                 {
-                    viewI.AddResult(resultI);
+                    viewInfo.AddResult(resultInfo);
                 }
             }
         }
@@ -96,11 +95,11 @@ namespace Xsa.Presentation
             if (ViewData.Measurement != null && !string.IsNullOrEmpty(ResultSetName) &&
                 ViewData.Measurement.MeasurementInfo != null)
             {
-                var viewI = ViewData.Measurement.MeasurementInfo.ViewInfos.Find(item => item.Name == ResultSetName);
+                var viewInfo = ViewData.Measurement.MeasurementInfo.ViewInfos.Find(item => item.Name == ResultSetName);
                 var rvex = (ResultViewModelEx) rvm;
-                if (viewI != null)
+                if (viewInfo != null)
                 {
-                    viewI.RemoveResult(rvex.ResultName);
+                    viewInfo.RemoveResult(rvex.ResultName);
                 }
             }
         }

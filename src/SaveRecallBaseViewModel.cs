@@ -26,7 +26,7 @@ namespace Xsa.Presentation
 	public abstract class SaveRecallBaseViewModel : DialogPageViewModelEx
 	{							
 		#region Members
-		protected ISaveRecallService _saveRecallService; //new: get via InstrumentServiceProvider.GetService<ISaveRecallService>();
+		protected ISaveRecallService _saveRecallService; // get via InstrumentServiceProvider.GetService<ISaveRecallService>();
 		protected ISaveRecallServiceWpf _saveRecallServiceWpf;  // casting of _saveRecallService to ISaveRecallServiceWpf 
 		protected FileBrowserViewModel FileBrowser;
 		protected Action<string, string> _onSaveRecallPanelOK;
@@ -313,14 +313,13 @@ namespace Xsa.Presentation
 			Dictionary<string, SortedSet<PathTableEntry>> pathTable = new Dictionary<string, SortedSet<PathTableEntry>>();
 
 			// add Default directory entry.. this will override an application path that has the same folder
-			var entry = DefaultDirectory;
-			AddToPathTable(pathTable, entry);
+			AddToPathTable(pathTable, DefaultDirectory);
 
 			BuildApplicationPathList(pathTable);
 
 
 			// Sort by entry-specific sort
-			SortedSet<PathTableEntry> sortedSets = new SortedSet<PathTableEntry>(new PathTableEntrySorter());
+			SortedSet<PathTableEntry> sortedEntries = new SortedSet<PathTableEntry>(new PathTableEntrySorter());
 			foreach (var set in pathTable.Values)
 			{
 				foreach (var item in set)
@@ -328,12 +327,12 @@ namespace Xsa.Presentation
 					if (item.IsDefault)
 					{
 						// always include the default
-						sortedSets.Add(item);
+						sortedEntries.Add(item);
 					}
 					else if (IsSave || item.Exists)
 					{
 						// include the path only if we are saving, or if it exists for load
-						sortedSets.Add(item);
+						sortedEntries.Add(item);
 					}
 				}
 			}
@@ -341,7 +340,7 @@ namespace Xsa.Presentation
 			// ----------------------------------------------
 			// build up the FileBrowser shortcut collection
 			FileBrowserShortcutCollection systemPaths = new FileBrowserShortcutCollection();
-			foreach (var item in sortedSets)
+			foreach (var item in sortedEntries)
 			{
 				systemPaths.Add(FileBrowserShortcut.CreateSystemShortcut(item.Folder, item.ShortName));
 			}
@@ -401,10 +400,10 @@ namespace Xsa.Presentation
 			else
 			{
 				// gather the existing set
-				SortedSet<PathTableEntry> list = pathTable[entry.Folder];
-				if (!list.Contains(entry))
+				SortedSet<PathTableEntry> existingSet = pathTable[entry.Folder];
+				if (!existingSet.Contains(entry))
 				{
-					list.Add(entry);
+					existingSet.Add(entry);
 				}
 			}
 		}
@@ -503,13 +502,12 @@ namespace Xsa.Presentation
 
 		protected int ResolveOrder(IApplicationInfo appInfo)
 		{
-			int order = int.MaxValue;
 			if (appInfo != null)
 			{
 				return appInfo.Order;
 			}
 
-			return order;
+			return int.MaxValue;
 		}
 
 		protected bool ResolveDefaultAppInfo(ref IApplicationInfo appInfo)
@@ -644,8 +642,7 @@ namespace Xsa.Presentation
 			if (systemData != null)
 			{
 				// get the data item
-				IEnumParameter param = systemData["TraceSave"] as IEnumParameter;
-				return param;
+				return systemData["TraceSave"] as IEnumParameter;
 			}
 			return null;
 		}
@@ -671,8 +668,7 @@ namespace Xsa.Presentation
 			if (systemData != null)
 			{
 				// get the data item
-				IEnumParameter param = systemData["TraceRecall"] as IEnumParameter;
-				return param;
+				return systemData["TraceRecall"] as IEnumParameter;
 			}
 			return null;
 		}

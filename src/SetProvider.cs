@@ -125,7 +125,7 @@ namespace Xsa.Presentation
             return new ListElementSetProvider(owner, this);
         }
         
-        #region IIndexBound implementation
+        #region IIndexProvider implementation
         public int ActiveIndex
         {
             get { return _activeIndex; }

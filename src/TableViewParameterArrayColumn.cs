@@ -80,13 +80,13 @@ namespace Xsa.Presentation
 
         private INumericParameter CreateNumericParameter()
         {
-            var func = ParameterCreateAction();
-            if (func == null)
+            var parameter = ParameterCreateAction();
+            if (parameter == null)
                 return null;
-            func.Key = Name;
-            func.SaveRecallType = (SaveRecallType)0x08000000;
+            parameter.Key = Name;
+            parameter.SaveRecallType = SaveRecallTypes.LocalPersistent;
 
-            return func;
+            return parameter;
         }
 
         /// <summary>

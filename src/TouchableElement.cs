@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Keysight.XFramework.Presentation;
-using Xsa.Presentation;
 
 namespace Xsa.Presentation
 {

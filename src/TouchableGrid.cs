@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Keysight.XFramework.Presentation;
 using Xsa.InstConfiguration;
-using Xsa.Presentation;
 
 namespace Xsa.Presentation
 {
@@ -95,22 +94,22 @@ namespace Xsa.Presentation
             var xEnd = InitialValueRange.XMax;
             var rangeWidth = xEnd - xStart;
 
-            double deltaDisplyPoint;
+            double deltaDisplayPoint;
             if (data.FlickMode == FlickMode.None)
             {
-                deltaDisplyPoint = data.DeltaPointTotal.X;
+                deltaDisplayPoint = data.DeltaPointTotal.X;
             }
             else
             {
-                deltaDisplyPoint = Math.Abs(data.DeltaPointTotal.X) * Math.Sign(data.DeltaPoint.X);
+                deltaDisplayPoint = Math.Abs(data.DeltaPointTotal.X) * Math.Sign(data.DeltaPoint.X);
             }
 
-            if (deltaDisplyPoint == 0)
+            if (deltaDisplayPoint == 0)
             {
                 return;
             }
 
-            var deltaRatio = deltaDisplyPoint / _gridRectangle.Width;
+            var deltaRatio = deltaDisplayPoint / _gridRectangle.Width;
             var deltaValue = rangeWidth * deltaRatio;
 
             var newXStart = xStart + deltaValue;
@@ -267,16 +266,16 @@ namespace Xsa.Presentation
         {
             if (_updatePendingValueRange.HasValue)
             {
-                var updateXRange = _updatePendingValueRange.Value;
+                var pendingRange = _updatePendingValueRange.Value;
 
-                if (!(Double.IsNaN(updateXRange.XMin) || Double.IsNaN(updateXRange.XMax)))
+                if (!(Double.IsNaN(pendingRange.XMin) || Double.IsNaN(pendingRange.XMax)))
                 {
-                    Callback.UpdateXRange(updateXRange.XMin, updateXRange.XMax, _undoRedoInfoForPendingValues);
+                    Callback.UpdateXRange(pendingRange.XMin, pendingRange.XMax, _undoRedoInfoForPendingValues);
                 }
 
-                if (!(Double.IsNaN(updateXRange.YMin) || Double.IsNaN(updateXRange.YMax)))
+                if (!(Double.IsNaN(pendingRange.YMin) || Double.IsNaN(pendingRange.YMax)))
                 {
-                    Callback.UpdateYRange(updateXRange.YMin, updateXRange.YMax, _undoRedoInfoForPendingValues);
+                    Callback.UpdateYRange(pendingRange.YMin, pendingRange.YMax, _undoRedoInfoForPendingValues);
                 }
             }
         }
@@ -298,9 +297,8 @@ namespace Xsa.Presentation
         private bool IsOnXAxis(TouchCoordinate point)
         {
             var converted = CoordinateConverter.GetTraceControlCoordinatePosition(point);
-            var y = converted.Y;
 
-            return CoordinateConverter.GridRectangle.Bottom - AxisHitTestMargin < y;
+            return CoordinateConverter.GridRectangle.Bottom - AxisHitTestMargin < converted.Y;
         }
 
         private bool IsOnYAxis(TouchCoordinate point)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using Keysight.XFramework.Presentation;
-using Xsa.Presentation;
 
 namespace Xsa.Presentation
 {

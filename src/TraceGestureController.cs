@@ -74,8 +74,7 @@ namespace Xsa.Presentation
         {
             foreach (var element in Elements)
             {
-                var isHandled = element.HandleSingleTap(position);
-                if (isHandled) return;
+                if (element.HandleSingleTap(position)) return;
             }
         }
 
@@ -83,8 +82,7 @@ namespace Xsa.Presentation
         {
             foreach (var element in Elements)
             {
-                var isHandled = element.HandleDoubleTap(position);
-                if (isHandled) return;
+                if (element.HandleDoubleTap(position)) return;
             }
         }
 
@@ -92,8 +90,7 @@ namespace Xsa.Presentation
         {
             foreach (var element in Elements)
             {
-                var isHandled = element.HandleLongPress(position);
-                if (isHandled) return;
+                if (element.HandleLongPress(position)) return;
             }
         }
 
@@ -102,8 +99,7 @@ namespace Xsa.Presentation
             if (data.FlickMode != FlickMode.Normal) return;
             foreach (var element in Elements)
             {
-                var isHandled = element.HandlePan(data);
-                if (isHandled) return;
+                if (element.HandlePan(data)) return;
             }
         }
 
@@ -111,8 +107,7 @@ namespace Xsa.Presentation
         {
             foreach (var element in Elements)
             {
-                var isHandled = element.HandlePinch(data);
-                if (isHandled) return;
+                if (element.HandlePinch(data)) return;
             }
         }
 
@@ -125,8 +120,7 @@ namespace Xsa.Presentation
         {
             foreach (var element in Elements)
             {
-                var isHandled = element.SetContext(position);
-                if (isHandled) return;
+                if (element.SetContext(position)) return;
             }
         }
         #endregion

@@ -30,12 +30,10 @@ namespace Xsa.Presentation
         /// </summary>
         public static BooleanParamValue GetAutoValue(IDataDictionary data, string name, ValuesInfo valuesInfo = null)
         {
-            var valDispPaired  = new BooleanParamValue(data, name, KeyMap(valuesInfo)) {
+            return new BooleanParamValue(data, name, KeyMap(valuesInfo)) {
                 InitLabelType = BoolLabelType.AutoMan,
                 LabelFunc = SoftpanelResources.Methods.Auto
             };
-
-            return valDispPaired;
         }
 
         public static bool IsKeyVisible(string name, ValuesInfo info = null)

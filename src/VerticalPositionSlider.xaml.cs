@@ -92,7 +92,7 @@ namespace Xsa.Presentation
 
             Slider slider = (Slider)sender;
 
-            double deltaValue = _sliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, (double)e.Data.DeltaPoint.Y);
+            double deltaValue = _sliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, e.Data.DeltaPoint.Y);
             double newValue = slider.Value - deltaValue;
 
             // When coming from mouse range change event slider value should be set to 

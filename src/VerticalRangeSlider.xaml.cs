@@ -90,7 +90,7 @@ namespace Xsa.Presentation
 
             Slider slider = (Slider)sender;
 
-            double deltaValue = _upperSliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, (double)e.Data.DeltaPoint.Y);
+            double deltaValue = _upperSliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, e.Data.DeltaPoint.Y);
 
             NumericParamValue numericParam = UpperSliderSetting as NumericParamValue;
 
@@ -116,7 +116,7 @@ namespace Xsa.Presentation
 
             Slider slider = (Slider)sender;
 
-            double deltaValue = _lowerSliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, (double)e.Data.DeltaPoint.Y);
+            double deltaValue = _lowerSliderTrack.ValueFromDistance(e.Data.DeltaPoint.X, e.Data.DeltaPoint.Y);
 
             NumericParamValue numericParam = LowerSliderSetting as NumericParamValue;
 

@@ -480,7 +480,7 @@ namespace Xsa.Presentation
             {
                 LabelFunc = labelFunc,
                 LabelNoteFunc = labelNoteFunc,
-                Action = new Action(() =>
+                Action = () =>
                     {
                         IUndoRedoManager undo = InstrumentServiceProvider.GetService<IUndoRedoManager>();
 
@@ -511,7 +511,6 @@ namespace Xsa.Presentation
                             }
                         }
                     }
-                )
             });
         }
 
@@ -581,9 +580,9 @@ namespace Xsa.Presentation
         }
 
         [SuppressMessage("Microsoft.Structure", "CA1023: IndexersShouldNotBeMultidimensional", Justification = "These are 2D arrays")]
-        public void AddAutoManualValue(IParameterArray pa, int index, Func<string> labelFunc = null, string mapkey = null)
+        public void AddAutoManualValue(IParameterArray pa, int index, Func<string> labelFunc = null, string mapKey = null)
         {
-            var val = new BooleanParamValue(pa, index, mapkey, BoolLabelType.None)
+            var val = new BooleanParamValue(pa, index, mapKey, BoolLabelType.None)
             {
                 InitLabelType = BoolLabelType.AutoMan,
                 LabelFunc = labelFunc

@@ -1,7 +1,6 @@
 using Agilent.SA.InstInterfaces;
 using Agilent.SA.SystemInternal;
 using Agilent.SA.Types;
-using Isqc = Keysight.Ccl.Api;
 using Keysight.SA.Data;
 using Keysight.XFramework.Common;
 using Keysight.XFramework.Model;
@@ -52,7 +51,7 @@ namespace Xsa.Presentation.SaveRecall
                 if (!dataEntry.IsEnabled)
                 {
                     IMessageService messageService = InstrumentServiceProvider.GetService<IMessageService>();
-                    messageService.PostErrorMsg((Enum)Isqc.ScpiStatusNumber.MassStorageError, dataEntry.DisabledMessage);
+                    messageService.PostErrorMsg(Keysight.Ccl.Api.ScpiStatusNumber.MassStorageError, dataEntry.DisabledMessage);
                     return;
                 }
                 _saveRecallServiceWpf.ExportDataToFile(ref fullFileName, dataEntry.FileType, dataEntry.DataIndex);
