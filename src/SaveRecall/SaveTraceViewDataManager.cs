@@ -52,13 +52,6 @@ namespace Xsa.Presentation.SaveRecall
                 data = FindDictionary(key);
             }
 
-            // if there wasn't an entry in the keyMap, then just try the standard values.
-            if (data == null)
-            {
-                key = "SelectedTrace";
-                data = FindDictionary(key);
-            }
-
             if (data != null)
                 ret = data[key] as IIntParameter;
 

@@ -234,7 +234,7 @@ namespace Xsa.Presentation.SaveRecall
             fileTypes.Default = FileTypes.Png;
             fileTypes.LabelFunc = SoftpanelResources.Methods.FileType;
             fileTypes.OnChange = UpdateFileType;
-            fileTypes.Visibility = VisibilityType.r;
+            fileTypes.Visibility = VisibilityType.Visible;
             AddValue(fileTypes);
 
             LocalEnumValue<SaveTypes> saveScreenTypes = new LocalEnumValue<SaveTypes>("SaveType");
@@ -252,7 +252,7 @@ namespace Xsa.Presentation.SaveRecall
             LocalActionValue updateImage = new LocalActionValue("UpdateImage");
             updateImage.LabelFunc = SoftpanelResources.Methods.UpdateImage;
             updateImage.Action = UpdateImage_Click;
-            updateImage.Visibility = VisibilityType.r;
+            updateImage.Visibility = VisibilityType.Visible;
             AddValue(updateImage);
 
             _screenCaptureService = GetService<Keysight.XFramework.Presentation.Infrastructure.ScreenCaptureManager>();

@@ -6,7 +6,6 @@ namespace Keysight.XFramework.Common
         Visible,
         ReadOnly,
         Hidden,
-        Collapsed,
-        r = Visible
+        Collapsed
     }
 }
